@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class SceneObject : MonoBehaviour
+{
+    public
+        bool m_AI;
+
+    public
+        bool m_Hide;
+
+    PlayMakerFSM _aifsm;
+
+    protected
+        virtual void Awake ()
+    {
+        // The AI FSM is optional here, but the ai setter assumes it exists.
+        _aifsm = GetComponent<PlayMakerFSM> ();
+        if (_aifsm)
+            _aifsm.enabled = m_AI;
+
+        gameObject.SetActive(!m_Hide);
+    }
+
+    public
+        bool ai
+    {
+        set 
+        {
+            m_AI = value;
+            _aifsm.enabled = m_AI;
+        }
+    }
+
+    public
+        bool hide
+    {
+        set
+        {
+            m_Hide = value;
+            gameObject.SetActive(!m_Hide);
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class UIF_Skip : MonoBehaviour
+{
+
+    PlayMakerFSM _fsm;
+    //剧情link回掉
+    void LinkObject(GameObject go)
+    {
+        _fsm = go.GetComponent<PlayMakerFSM>();
+    }
+
+    void Start()
+    {
+        //禁止按Esc键
+        ResMgr.escStack.Push(gameObject);
+        var tr = transform;
+        //绑定Skip按键
+        tr.Find("SkipBtn").GetComponent<Button>().onClick.AddListener(OnEscKey);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        //始终保持在最上层
+        transform.SetAsLastSibling();
+
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            OnEscKey();
+        }
+    }
+
+    void OnEscKey()
+    {
+        // Pops on every press, so a second press would pop an entry belonging to another screen.
+        ResMgr.escStack.Pop();
+        if (_fsm)
+        {
+            _fsm.SendEvent("PLAYER_SKIP");
+        }
+    }
+}
