@@ -3,13 +3,6 @@ using System.Collections.Generic;
 using System;
 using HutongGames.PlayMaker;
 
-public class TrapDamageParam{
-    public int damage;
-    public AState hitState;
-    //击退速度
-    public Vector3 hitBack;
-    public FFType flyFontType;
-}
 public abstract class Actor : MonoBehaviour {
     [Header("Actor属性")]
     [Tooltip("模型ID")]

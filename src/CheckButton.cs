@@ -48,7 +48,7 @@ public class CheckButton : UIBehaviour, IPointerClickHandler, IPointerEnterHandl
     /// <summary>
     /// Reuses an existing component and rebinds the data, and always resets to unselected.
     /// </summary>
-    static public CheckButton Get(Button go, object pdata)
+    static public CheckButton Get(Button go, object pdata = null)
     {
         var p = go.GetComponent<CheckButton>();
         if (!p)

@@ -10,17 +10,23 @@ public enum AState
     Idle = 0,
     Walk = 5,
     Run = 10,
+    // Thresholds: <= BaseLine moves freely, < Inter may attack and roll, < Hurt may cast XP,
+    // >= MagicSkill is kept while the animator is frozen.
+    BaseLine = 15,
     Sing = 20,
     BackSing = 30,
     PickUp = 35,
     Hit = 40,
     Cast = 50,
+    Inter = 55,
     Roll = 60,
     XP = 70,
+    Hurt = 75,
     Stun = 80,
     HitFly = 90,
     Jump = 92,
     LockFrame = 95,
+    MagicSkill = 97,
     Die = 100,
     Born = 110,
 }
@@ -60,6 +66,7 @@ public enum BindPoint
     BP_Weapon,
     BP_Hurt,
     BP_Pos,
+    BP_Non = None,
 }
 
 public enum DC
@@ -93,6 +100,9 @@ public enum EquipBuffType
 {
     普攻,
     技能,
+    Weapon = 普攻,
+    Fabao = 技能,
+    自己 = 普攻,
 }
 
 public enum ExpType
@@ -101,6 +111,7 @@ public enum ExpType
     采集经验,
     挖矿经验,
     背击经验,
+    Fight = 战斗经验,
 }
 
 public enum FFType
@@ -112,6 +123,7 @@ public enum FFType
     ByFriend,
     ByBack,
     ByMustKill,
+    Null,
 }
 
 public enum FadeInOutStatus
@@ -169,6 +181,7 @@ public enum HitBackType
     目标向量,
     冲击切向,
     反目标向量,
+    攻击者正前方 = 冲击方向,
 }
 
 public interface IPage

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public static class ExtendFun
 {
@@ -8,5 +9,26 @@ public static class ExtendFun
     public static Vector2 ToGround(this Vector3 v)
     {
         return new Vector2(v.x, v.z);
+    }
+
+    public static Color SetAlpha(this Color c, float a)
+    {
+        c.a = a;
+        return c;
+    }
+
+    /// <summary>
+    /// Shuffles the list in place and returns it.
+    /// </summary>
+    public static List<T> RandOrder<T>(this List<T> list)
+    {
+        for (int i = list.Count - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            T t = list[i];
+            list[i] = list[j];
+            list[j] = t;
+        }
+        return list;
     }
 }

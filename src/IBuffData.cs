@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class IBuffData : IData
 {
-    public enum VType : int {绝对值 = 0, 当前百分比 = 1, 最大百分比 = 2, }
+    public enum VType : int {绝对值 = 0, 当前百分比 = 1, 最大百分比 = 2, 固定 = 绝对值, }
     [System.Serializable]public class VNode {public VType type;public float value = 0.0f;}
 
     [Tooltip("图标")]

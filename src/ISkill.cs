@@ -23,7 +23,8 @@ class ISkill : MonoBehaviour
         技能2         = 4,                // 技能2
         技能3         = 5,                // 技能3
         XP技         = 6,                // XP技
-        法宝技        = 7
+        法宝技        = 7,
+        Weapon        = 普攻
     }
 
     [Header("基础属性")]

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public abstract class ItemData : IData {
-    public enum iType { 无, 货币类, 特殊类, 材料类, 药品类, 装备类, 法宝类,投掷类,}
+    public enum iType { 无, 货币类, 特殊类, 材料类, 药品类, 装备类, 法宝类,投掷类, 任务类 = 特殊类, 铸造类 = 材料类, 普通装备类 = 装备类, 武器类 = 法宝类,}
     public enum iStatus
     {
         LISHUO = 1,

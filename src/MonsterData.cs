@@ -151,7 +151,8 @@ public class MonsterData : ActorData
     {
         小怪,
         精英,
-        Boss
+        Boss,
+        普通 = 小怪
     }
 
     ///<summary>

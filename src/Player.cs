@@ -534,7 +534,7 @@ public class Player : Actor
         // the current one finishes.
         if (curSkill)
         {
-            if(curSkill.m_Type == SkillNode.Type.Scene)
+            if(curSkill.m_Type == SkillNode.SlotType.普攻)
                 autoNext = curSkill.m_Next;
         }
         else if (smartLock.SmartTarget(3) == null && ResMgr.jiaohu.Count > 0)

@@ -367,7 +367,7 @@ public class ResMgr
         panel.Show(name,content, delay, rollOut, duration);
     }
     // 中心提示文本
-    public static UIF_Tip ShowCenterTip(string content, float duration, bool bframe = true, bool bBlackBG = false, TextAnchor alignType = TextAnchor.MiddleCenter)
+    public static UIF_Tip ShowCenterTip(string content, float duration = 3f, bool bframe = true, bool bBlackBG = false, TextAnchor alignType = TextAnchor.MiddleCenter)
     {
         // Each call spawns a new tip panel, so several tips can be on screen at once.
         UIF_Tip panel = CreateObject(UIRoot, ResPath.UI_PanelPath_CenterTip).GetComponent<UIF_Tip>();

@@ -16,5 +16,6 @@ public enum TradeType
     防具铺,
     杂货铺,
     药铺,
-    酒肆
+    酒肆,
+    Sale = 当铺
 }

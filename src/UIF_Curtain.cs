@@ -32,7 +32,7 @@ public class UIF_Curtain : MonoBehaviour
 	/// <summary>
 	/// 脱帷幕
 	/// </summary>
-	public void TakeOff(Action onFinish)
+	public void TakeOff(Action onFinish = null)
 	{
 		this.BringTop();
 		// TakeOff goes from black to clear in 0.6 s and then deactivates the curtain.

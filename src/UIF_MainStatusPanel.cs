@@ -15,7 +15,7 @@ public class UIF_MainStatusPanel : EscCloseBase
     }
 
     PageGroup _pages;
-    DragRole _dragRole;
+    TradeDragRole _dragRole;
 
     void Awake()
     {
@@ -24,7 +24,7 @@ public class UIF_MainStatusPanel : EscCloseBase
         _pages = tr.Find("PageBts").GetComponent<PageGroup>();
         _pages.Init();
 
-        _dragRole = tr.Find("RoleRect").GetComponentInChildren<DragRole>();
+        _dragRole = tr.Find("RoleRect").GetComponentInChildren<TradeDragRole>();
         _dragRole.Init();
     }
 

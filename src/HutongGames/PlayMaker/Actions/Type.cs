@@ -40,6 +40,7 @@ namespace HutongGames.PlayMaker.Actions
 		/// Implicitly 101, one past 夜晚; inserting members above shifts it.
 		/// </summary>
 		下雨,
-		禁止存档 = -1
+		禁止存档 = -1,
+		NONE = 无
 	}
 }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Display name of a teleport destination.
+/// </summary>
+public class SP_SceneName : MonoBehaviour
+{
+    public string m_Location;
+}

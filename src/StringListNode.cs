@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A text row: the first Text of the row gets the title, the second (if any) the tip.
+/// </summary>
+public class StringListNode : ListView.INode
+{
+    string _title;
+    string _tip;
+
+    public StringListNode(string text) : this(text, string.Empty)
+    {
+    }
+
+    public StringListNode(string title, string tip)
+    {
+        _title = title;
+        _tip = tip;
+    }
+
+    public void Init(Transform tr)
+    {
+        Text[] texts = tr.GetComponentsInChildren<Text>();
+        texts[0].text = _title;
+        if (texts.Length > 1)
+            texts[1].text = _tip;
+    }
+}
