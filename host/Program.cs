@@ -6,17 +6,14 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     const float Step = 1f / 30f;
+    static string scene = "";
 
     static void Main()
     {
-        SceneManager.SetBuildScenes("Login", "demo");
-        // Scene "Login" holds the start: one object carrying GameStart and UIF_Launch with its child "Company".
-        SceneManager.sceneFiller = s => { if (s.name == "Login") UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Panels/Launch")); };
-        SceneManager.LoadScene(0);
-        Run(1);
+        Start();
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
@@ -27,19 +24,38 @@ static class Program
             if (a[0] == "quit") break;
             else if (a[0] == "key") Key(arg);
             else if (a[0] == "click") Click(arg);
-            else if (a[0] == "wait") Run((int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / Step));
+            else if (a[0] == "wait") Wait(float.Parse(arg, CultureInfo.InvariantCulture));
             else if (a[0] == "show") Show();
             else Console.WriteLine("commands: key K | click Path/Under/UIRoot | wait S | show | quit");
         }
         if (Application.quitRequested) Console.WriteLine("The game exited.");
     }
 
-    static void Run(int frames)
+    // Unity's part at launch: the build's scene list, the start placed in "Login", scene 0 loaded.
+    public static void Start()
     {
-        for (int i = 0; i < frames && !Application.quitRequested; i++) EngineLoop.Frame(Step);
+        SceneManager.SetBuildScenes("Login", "demo");
+        // Scene "Login" holds the start: one object carrying GameStart and UIF_Launch with its child "Company".
+        SceneManager.sceneFiller = s => { if (s.name == "Login") UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Panels/Launch")); };
+        SceneManager.LoadScene(0);
+        Run(1);
     }
 
-    static void Key(string name)
+    public static void Wait(float seconds)
+    {
+        Run((int)Math.Round(seconds / Step));
+    }
+
+    public static void Run(int frames)
+    {
+        for (int i = 0; i < frames && !Application.quitRequested; i++)
+        {
+            EngineLoop.Frame(Step);
+            if (SceneManager.GetActiveScene().name != scene) Console.WriteLine("scene: " + (scene = SceneManager.GetActiveScene().name));
+        }
+    }
+
+    public static void Key(string name)
     {
         KeyCode k;
         if (!Enum.TryParse(name, true, out k)) { Console.WriteLine("no key " + name); return; }
@@ -49,7 +65,7 @@ static class Program
         Run(1);
     }
 
-    static void Click(string path)
+    public static void Click(string path)
     {
         Transform t = ResMgr.UIRoot;
         foreach (string n in path.Split('/'))
@@ -67,7 +83,7 @@ static class Program
         Run(1);
     }
 
-    static void Show()
+    public static void Show()
     {
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {

@@ -87,7 +87,8 @@ public static class BaseFun
     }
 
     /// <summary>
-    /// Content height for count cells in rows of constraintCount (at least one column).
+    /// Content height for count cells in rows of constraintCount (at least one column): padding,
+    /// the rows, and the spacing between them.
     /// </summary>
     public static void SetHgtByGridGroup(this RectTransform rt, GridLayoutGroup grid, int count)
     {
@@ -95,7 +96,7 @@ public static class BaseFun
             return;
         int cols = Mathf.Max(1, grid.constraintCount);
         int rows = (count + cols - 1) / cols;
-        float h = rows * (grid.cellSize.y + grid.spacing.y);
+        float h = grid.padding.top + grid.padding.bottom + rows * grid.cellSize.y + Mathf.Max(rows - 1, 0) * grid.spacing.y;
         rt.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, h);
     }
     #endregion
