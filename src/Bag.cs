@@ -57,12 +57,11 @@ public class Bag
     public void Add(ItemData idata, int num , Resean r = Resean.拾取)
     {
         ShowTip(idata, num, r);
-        // Existing stacks are clamped to 0..m_MaxPlex, but a new entry stores num as given,
-        // unclamped.
+        // Stacks are clamped to 0..m_MaxPlex, a new entry as well as an existing one.
         if (_items.ContainsKey(idata.ID))
             _items[idata.ID] = Mathf.Clamp(_items[idata.ID] + num, 0, idata.m_MaxPlex);
         else
-            _items.Add(idata.ID, num);
+            _items.Add(idata.ID, Mathf.Clamp(num, 0, idata.m_MaxPlex));
 
         // Recorded even if the count later drops to zero, so the collection percentage counts it.
         _OnceItems.Add(idata.ID);

@@ -169,7 +169,8 @@ public class Buffer
     List<SpeState> _speState = new List<SpeState>();
 
     /// <summary>
-    /// Immunity is checked first. The same buff ID refreshes; otherwise a new entry is keyed by ID.
+    /// Immunity is checked first. The same buff ID refreshes; another buff of a running state takes
+    /// over that entry, re-keyed by its ID; otherwise a new entry is keyed by ID.
     /// </summary>
     public void AddState(IBuffData ibuf, float duration)
     {
@@ -184,9 +185,13 @@ public class Buffer
         }
         else if (_speState.Contains(ibuf.m_State))
         {
-            for (int i = 0; i < buffState.Count; ++i)
-                if (buffState[i].State == ibuf.m_State)
-                    buffState[i].Refrash(ibuf, duration, _owner);
+            foreach (BuffRTData d in buffState.Values.ToList())
+                if (d.State == ibuf.m_State)
+                {
+                    buffState.Remove(d.ID);
+                    d.Refrash(ibuf, duration, _owner);
+                    buffState.Add(d.ID, d);
+                }
         }
         else
         {

@@ -441,7 +441,7 @@ public class ItemEquipData : ItemData
                 if (factor > 0)
                     p.m_Buffer.AddImmuneState(item);
                 else
-                    p.m_Buffer.RemoveSState(item);
+                    p.m_Buffer.RemoveImmuneState(item);
             }
 
             foreach (var item in m_ImmuneBuff)

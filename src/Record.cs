@@ -252,10 +252,10 @@ public class Record
     //设置BMG 音效 等
     static void SetEnv(ScnInfo si, VNode vn)//音乐 音效 场景名
     {
+        ResMgr.bgmID = si.bgmID;
         // ID.无 means no track, so playback is stopped instead of looking up a clip.
         if (si.bgmID != BGMData.ID.无)
         {
-            ResMgr.bgmID                = si.bgmID;
             ResMgr.soundMgr.bgm.clip    = ResMgr.bgmData.GetClip(si.bgmID);
             ResMgr.soundMgr.bgm.loop    = si.bgmLoop;
             ResMgr.soundMgr.bgm.Play();
@@ -263,10 +263,10 @@ public class Record
         else
             ResMgr.soundMgr.bgm.Stop();
 
+        ResMgr.seID = si.seID;
         // Sound effects follow the same rule as the music, with ID.无 stopping the source.
         if (si.seID != BGMData.ID.无)
         {
-            ResMgr.seID                 = si.seID;
             ResMgr.soundMgr.sound.clip  = ResMgr.bgmData.GetClip(si.seID);
             ResMgr.soundMgr.sound.loop  = si.seLoop;
             ResMgr.soundMgr.sound.Play();

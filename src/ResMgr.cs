@@ -256,6 +256,7 @@ public class ResMgr
 
         // 停止bgm
         soundMgr.bgm.Stop();
+        bgmID = BGMData.ID.无;
         // 初始化team
         Singleton<Team>.Get.OnNewGame();
     }

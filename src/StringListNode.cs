@@ -21,7 +21,8 @@ public class StringListNode : ListView.INode
 
     public void Init(Transform tr)
     {
-        Text[] texts = tr.GetComponentsInChildren<Text>();
+        // Inactive ones too: the rows of a page that is not shown are filled as well.
+        Text[] texts = tr.GetComponentsInChildren<Text>(true);
         texts[0].text = _title;
         if (texts.Length > 1)
             texts[1].text = _tip;

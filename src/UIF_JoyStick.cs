@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Movement comes from the directional keys in JoyKey or from _inPos; the pointer handlers are
-/// empty.
+/// Movement comes from the directional keys in JoyKey or from _inPos, which the pointer handlers
+/// set from the pointer's offset to the stick.
 /// </summary>
 public class UIF_JoyStick : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler, IDragHandler
 {
@@ -77,18 +77,25 @@ public class UIF_JoyStick : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        _joyPressedTr.gameObject.SetActive(true);
+        OnDrag(eventData);
     }
 
     public void OnDrag(PointerEventData eventData)
     {
+        // The offset of the pointer from the stick's centre is the direction Update moves in.
+        _inPos = eventData.position - _myPos;
     }
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        _joyPressedTr.gameObject.SetActive(false);
+        OnReleased();
     }
 
     public void OnPointerExit(PointerEventData eventData)
     {
+        OnPointerUp(eventData);
     }
 
     /// <summary>

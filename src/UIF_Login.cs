@@ -6,6 +6,7 @@ public class UIF_Login : MonoBehaviour
     {
         ResMgr.soundMgr.bgm.loop = true;
         ResMgr.soundMgr.bgm.clip = ResMgr.bgmData.GetClip(BGMData.ID.登录);
+        ResMgr.bgmID = BGMData.ID.登录;
         ResMgr.soundMgr.bgm.volume = 1;
         ResMgr.soundMgr.bgm.Play();
 

@@ -170,10 +170,11 @@ public class UIF_MainBagPanel : MainBase
             case (int)PageIdx.图谱:
                 _bagView.filter = new HashSet<int> { (int)ItemData.iType.任务类 };
                 // Both tabs use the same main type and are split only by sub type.
-                _bagView.subfilter = new HashSet<int> { 1, 2, 3, 4, 5, 6 };
+                _bagView.subfilter = new HashSet<int> { 2, 3, 4, 5, 6 };
                 break;
-            // This page leaves the filters as they were on the last page.
             case (int)PageIdx.秘籍:
+                _bagView.filter = new HashSet<int> { (int)ItemData.iType.任务类 };
+                _bagView.subfilter = new HashSet<int> { 1 };
                 break;
             case (int)PageIdx.材料:
                 _bagView.filter = new HashSet<int> { (int)ItemData.iType.铸造类 };

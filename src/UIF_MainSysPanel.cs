@@ -11,11 +11,15 @@ public class UIF_MainSysPanel : MainBase
     {
         Transform tr = transform;
 
+        // Init selects page 0 (on), so each group is then set back to the source's current state.
+        bool bgmOff = ResMgr.soundMgr.bgm.mute, seOff = ResMgr.soundMgr.sound.mute;
         _bgm = tr.Find("SysSet/BGM").GetComponent<PageGroup>();
         _bgm.Init();
+        _bgm.SelPage(bgmOff ? 1 : 0);
 
         _sound = tr.Find("SysSet/SE").GetComponent<PageGroup>();
         _sound.Init();
+        _sound.SelPage(seOff ? 1 : 0);
 
         tr.Find("SysSet/Save").GetComponent<Button>().onClick.AddListener(OnSave);
         tr.Find("SysSet/Load").GetComponent<Button>().onClick.AddListener(OnLoad);
@@ -24,6 +28,8 @@ public class UIF_MainSysPanel : MainBase
 
     void OnPageSelected(PageButton p)
     {
+        // Page 0 of each group turns its source on, page 1 off.
+        (_bgm.Contain(p) ? ResMgr.soundMgr.bgm : ResMgr.soundMgr.sound).mute = p.GetIndex() == 1;
     }
  
     void OnSave()

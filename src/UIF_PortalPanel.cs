@@ -95,8 +95,8 @@ public class UIF_PortalPanel : MonoBehaviour
                 ResMgr.UI_Cartain.TakeOn(() =>
                 {
                     Team.Get.OnGetCtrl(0.6f);
-                    // Unparented before the load; the panel is then not popped from the Esc stack
-                    // or destroyed here.
+                    // Off the Esc stack, and unparented so the load removes it with the old scene.
+                    ResMgr.escStack.Pop();
                     transform.SetParent(null);
                     n.CutScene();
                 });

@@ -56,10 +56,8 @@ public class UIF_Record : MonoBehaviour
                 , BaseFun.FormatRoleInfo(data.m_Actor3, data.m_Actor3Level)) : "空";
             panel.Find("Info").GetComponent<Text>().text = desc;
 
-            // This reads data without a null check, so a null slot throws here even though
-            // bValidData guards against it.
-            panel.Find("Money").GetComponentInChildren<Text>().text = string.Format("{0}", data.m_Money);
-            panel.Find("Money").gameObject.SetActive(data.valid);
+            panel.Find("Money").GetComponentInChildren<Text>().text = string.Format("{0}", bValidData ? data.m_Money : 0);
+            panel.Find("Money").gameObject.SetActive(bValidData);
             panel.Find("MoJiImage").gameObject.SetActive(bValidData);
 
             GameObject go = panel.Find("LoadButton").gameObject;
@@ -90,7 +88,7 @@ public class UIF_Record : MonoBehaviour
 
         void OnSaveButton()
         {
-            if (data.valid)
+            if (data != null && data.valid)
             {
                 // Only the "覆盖" entry acts. "取消" does nothing and is also the Esc choice of the
                 // menu box.
@@ -153,7 +151,8 @@ public class UIF_Record : MonoBehaviour
     List<ListView.INode> GetData()
     {
         List<ListView.INode> ls = new List<ListView.INode>();
-        Record.View v = Record.LoadView();
+        // With no view file yet (a new install) the slots are listed empty, so the first save can be made.
+        Record.View v = Record.LoadView() ?? new Record.View();
         if (v != null)
         {
             for (int i = 0; i < v.m_Nodes.Length; i++)

@@ -15,6 +15,12 @@ public class UIF_YaoGuan : MonoBehaviour
 
     List<ItemMaterialData> _wait = new List<ItemMaterialData>();
 
+    // Sent by RPG_CreatePanel: the FSM that created the pot receives its results.
+    void LinkObject(GameObject go)
+    {
+        m_Fsm = go.GetComponent<PlayMakerFSM>();
+    }
+
     public void WaitforMats(ItemSpeData.matNode[] mats, float timeout)
     {
         StopAllCoroutines();

@@ -142,6 +142,7 @@ namespace HutongGames.PlayMaker
                         d.GameObject = (FsmGameObject)BindVar(d.GameObject, typeof(FsmGameObject));
                         f.SetValue(target, d);
                     }
+                    else if (ft == typeof(FunctionCall) && v != null) Bind(v);
                     else if (ft == typeof(FsmVar))
                     {
                         var d = (FsmVar)v ?? new FsmVar();

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        // Runs one frame: scene load, Start, Update, physics, coroutines, LateUpdate, destroys.
+        // Runs one frame: scene load, Start, Update, physics, coroutines, LateUpdate, layout, OnGUI, destroys.
         public static void Frame(float dt = 1f / 30f)
         {
             Time.Advance(dt);
@@ -25,6 +25,8 @@ namespace UnityEngine
             Physics.Simulate(Time.deltaTime);
             Coroutine.RunAll();
             Tick("LateUpdate");
+            UI.LayoutRebuilder.RebuildPending();
+            Tick("OnGUI");
             Object.FlushDestroys();
             GameObject.s_Scene.RemoveAll(g => g.destroyed);
         }
@@ -43,6 +45,7 @@ namespace UnityEngine
             Time.Reset();
             PlayerPrefs.s_Data = null;
             SceneManager.Reset();
+            UI.LayoutRebuilder.Reset();
             Application.quitRequested = false;
         }
 

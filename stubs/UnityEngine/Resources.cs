@@ -170,6 +170,12 @@ namespace UnityEngine
         static MemberInfo Member(Type type, string name)
         {
             if (s_Members.TryGetValue((type, name), out var m)) return m;
+            // A field Unity serializes (public or [SerializeField]) wins over a private one of the same name.
+            for (var t = type; t != null && m == null; t = t.BaseType)
+            {
+                var f = t.GetField(name, All);
+                if (f != null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) m = f;
+            }
             for (var t = type; t != null && m == null; t = t.BaseType) m = t.GetField(name, All);
             for (var t = type; t != null && m == null; t = t.BaseType)
             {

@@ -193,6 +193,12 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static bool Button(Rect position, string text) => false;
+        // Stand-in: true in the frame the left mouse button is released over the button. GUI space has its origin
+        // at the top-left of the 1280x720 screen; Input.mousePosition at the bottom-left.
+        public static bool Button(Rect position, string text)
+        {
+            float x = Input.mousePosition.x, y = 720 - Input.mousePosition.y;
+            return Input.GetMouseButtonUp(0) && x >= position.x && x < position.x + position.width && y >= position.y && y < position.y + position.height;
+        }
     }
 }

@@ -28,7 +28,7 @@ namespace UnityEngine.UI
         public List<UIVertex> mesh { get { if (m_VertsDirty) Rebuild(); return m_Mesh; } }
 
         public virtual void SetVerticesDirty() { m_VertsDirty = true; }
-        public virtual void SetLayoutDirty() { }
+        public virtual void SetLayoutDirty() { LayoutRebuilder.MarkLayoutForRebuild(rectTransform); }
         public virtual void SetAllDirty() { SetVerticesDirty(); SetLayoutDirty(); }
 
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
@@ -76,7 +76,7 @@ namespace UnityEngine.UI
         public virtual string text
         {
             get { return m_Text; }
-            set { value = value ?? ""; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); }
+            set { value = value ?? ""; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); SetLayoutDirty(); }
         }
         public Font font { get; set; }
         public FontStyle fontStyle { get; set; }

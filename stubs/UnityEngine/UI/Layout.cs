@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine.UI's layout and canvas components: settings are held, layout is never computed
-// (LayoutRebuilder does nothing; LayoutUtility answers from a LayoutElement or a Text's estimate).
+// Stand-in for UnityEngine.UI's layout and canvas components: settings are held, layout groups place nothing;
+// a rect marked for rebuild has its own layout controllers (size fitters) run after LateUpdate, and LayoutUtility
+// answers from a LayoutElement or a Text's estimate.
+using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -64,8 +66,26 @@ namespace UnityEngine.UI
 
     public static class LayoutRebuilder
     {
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        static readonly List<RectTransform> s_Pending = new List<RectTransform>();
+
+        public static void MarkLayoutForRebuild(RectTransform rect) { if (rect && !s_Pending.Contains(rect)) s_Pending.Add(rect); }
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { Rebuild(layoutRoot); }
+
+        internal static void RebuildPending()
+        {
+            var list = s_Pending.ToArray();
+            s_Pending.Clear();
+            foreach (var rect in list) if (rect && rect.gameObject.activeInHierarchy) Rebuild(rect);
+        }
+
+        internal static void Reset() { s_Pending.Clear(); }
+
+        static void Rebuild(RectTransform rect)
+        {
+            var cs = rect.GetComponents<ILayoutController>();
+            foreach (var c in cs) if (((Behaviour)c).isActiveAndEnabled) c.SetLayoutHorizontal();
+            foreach (var c in cs) if (((Behaviour)c).isActiveAndEnabled) c.SetLayoutVertical();
+        }
     }
 
     public static class LayoutUtility

@@ -39,9 +39,9 @@ namespace HutongGames.PlayMaker.Actions
 						player.ResumeHp(dartItem.damageValue); //伤害暗器 可回血
 					}
 				}
-				// A buff is applied either on a rate roll out of 100 (rate 30 gives a 30% chance)
-				// or on a luck check. The luck check alone can pass even with no buff set.
-				if ((dartItem.buff && UnityEngine.Random.Range(0, 100) < dartItem.rate) || BaseFun.CheckByLuck(player,targetActor))
+				// A set buff is applied either on a rate roll out of 100 (rate 30 gives a 30% chance)
+				// or on a luck check.
+				if (dartItem.buff && (UnityEngine.Random.Range(0, 100) < dartItem.rate || BaseFun.CheckByLuck(player,targetActor)))
 				{
 					targetActor.m_Buffer.AddState(dartItem.buff,dartItem.duration);
 				}

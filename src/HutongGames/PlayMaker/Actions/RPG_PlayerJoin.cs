@@ -43,6 +43,9 @@ namespace HutongGames.PlayMaker.Actions
                 // Add comes after the tip check so MemberCount still reflects the team before
                 // joining.
                 Team.Get.Add(player);
+                // The first hero of a new team is the one the player controls.
+                if (Team.Get.MemberCount() == 1)
+                    ResMgr.curCtrlPlayer = player;
             }
             else
             {
