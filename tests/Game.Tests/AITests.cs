@@ -4,6 +4,7 @@ using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using Xunit;
+using static Kit;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
@@ -11,36 +12,17 @@ using Random = UnityEngine.Random;
 // object actions run in FSMs as a level, a monster or an item holds them (issue 9).
 public class AITests
 {
-    // A state: "EVENT>State" transitions separated by spaces, then its actions.
-    static FsmState S(string name, string transitions, params FsmStateAction[] actions)
-    {
-        List<FsmTransition> ts = new List<FsmTransition>();
-        foreach (string t in transitions.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-            ts.Add(new FsmTransition { @event = t.Split('>')[0], toState = t.Split('>')[1] });
-        return new FsmState { name = name, actions = actions, transitions = ts.ToArray() };
-    }
-
-    // The level's FSM on a new object; it enters its first state on the next frame.
-    static PlayMakerFSM Level(params FsmState[] states)
-    {
-        PlayMakerFSM pm = new GameObject("Level").AddComponent<PlayMakerFSM>();
-        pm.fsm.states = states;
-        return pm;
-    }
-
     static FsmGameObject Go(GameObject go) { return new FsmGameObject { Value = go }; }
-    static FsmOwnerDefault On(GameObject go) { return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = Go(go) }; }
 
     // A level places a monster or an NPC and sets its patrol centre, as a scene instance would.
-    static T Place<T>(string prefab, Vector3 pos) where T : Actor
+    static T Spawn<T>(string prefab, Vector3 pos) where T : Actor
     {
-        GameObject go = Object.Instantiate(Resources.Load<GameObject>(prefab));
-        go.transform.position = pos;
+        GameObject go = Kit.Place(prefab, pos);
         go.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmVector3("v_SpawnPos").Value = pos;
         return go.GetComponent<T>();
     }
 
-    static Monster Place(string prefab, Vector3 pos) { return Place<Monster>(prefab, pos); }
+    static Monster Spawn(string prefab, Vector3 pos) { return Spawn<Monster>(prefab, pos); }
 
     // Runs frames until the condition holds (at most the given seconds); false if it never did.
     static bool Until(Func<bool> done, float seconds)
@@ -63,7 +45,7 @@ public class AITests
         Animator ani = actor.AddComponent<Animator>();
         ani.states.Add(new Animator.State { name = "idle", loop = true });
         ani.states.Add(new Animator.State { name = "run", loop = true });
-        PlayMakerFSM level = Level(
+        PlayMakerFSM level = Fsm("Level", 
             S("Walk", "ARRIVED>Done", new RPG_MoveTo { gameObject = On(actor), alongPathObject = Go(path), viewMode = CameraPathBezier.viewmodes.followpath, duration = 2, isXZReset = true, finishEvent = "ARRIVED" }),
             S("Done", ""));
         Program.Wait(1);
@@ -89,7 +71,7 @@ public class AITests
         guard.transform.rotation = Quaternion.Euler(0, 90, 0);
         new GameObject("BP_Top").transform.SetParent(guard.transform, false);
         FsmVector3 pos = new FsmVector3 { Name = "v_pos" };
-        PlayMakerFSM level = Level(
+        PlayMakerFSM level = Fsm("Level", 
             S("Ahead", "FINISHED>Spawn", new RPG_PosOffset { gameObject = Go(guard), storeVector = pos, offset = new FsmVector3 { Value = new Vector3(0, 0, 3) }, space = Space.Self }),
             S("Spawn", "FINISHED>Hold",
                 new RPG_CreateObj { gameObject = Go(spark), storeObject = new FsmGameObject { Name = "v_ahead" }, position = new FsmVector3 { Name = "v_pos" } },
@@ -119,7 +101,7 @@ public class AITests
         Player hero = Kit.Play(1);
         Random.InitState(2);
         Vector3 spawn = new Vector3(12, 0, 0);
-        Monster wolf = Place("Monsters/Wolf", spawn);
+        Monster wolf = Spawn("Monsters/Wolf", spawn);
         PlayMakerFSM ai = wolf.GetComponent<PlayMakerFSM>();
         ai.FsmVariables.GetFsmFloat("v_Skill1Rate").Value = 0;
         ai.FsmVariables.GetFsmFloat("v_Skill2Rate").Value = 0;
@@ -169,8 +151,8 @@ public class AITests
     {
         Player hero = Kit.Play(1);
         // A wounded wolf lies near the hero, its AI off.
-        Monster hurt = Place("Monsters/Wolf", new Vector3(5, 0, 4));
-        Monster wolf = Place("Monsters/Wolf", new Vector3(5, 0, 0));
+        Monster hurt = Spawn("Monsters/Wolf", new Vector3(5, 0, 4));
+        Monster wolf = Spawn("Monsters/Wolf", new Vector3(5, 0, 0));
         PlayMakerFSM ai = wolf.GetComponent<PlayMakerFSM>();
         ai.FsmVariables.GetFsmFloat("v_Skill1Rate").Value = 0;
         ai.FsmVariables.GetFsmFloat("v_Skill2Rate").Value = 100;
@@ -200,7 +182,7 @@ public class AITests
         Player hero = Kit.Play(1);
         Random.InitState(4);
         Vector3 spawn = new Vector3(7, 0, 0);
-        Npc man = Place<Npc>("Npcs/Villager", spawn);
+        Npc man = Spawn<Npc>("Npcs/Villager", spawn);
         PlayMakerFSM ai = man.aiFsm;
         bool patrolled = false;
         for (int i = 0; i < 150; i++)
@@ -236,7 +218,7 @@ public class AITests
     {
         Player hero = Kit.Play(1);
         Random.InitState(5);
-        Monster wolf = Place("Monsters/Wolf", new Vector3(0, 0, 8));
+        Monster wolf = Spawn("Monsters/Wolf", new Vector3(0, 0, 8));
         Program.Run(1);
         ItemDartData dart = (ItemDartData)ResMgr.QueryItem(10610001);
         Team.Get.bag.SetItemCount(dart.ID, 3);

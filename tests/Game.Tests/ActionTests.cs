@@ -7,31 +7,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Kit;
 
 // The game's PlayMaker actions run in FSMs as a level would hold them (issue 9), and the stand-in FSM
 // running them (issue 3): levels' FSMs are built here, the recipe's own FSM ships in its prefab.
 public class ActionTests
 {
-    // A state: "EVENT>State" transitions separated by spaces, then its actions.
-    static FsmState S(string name, string transitions, params FsmStateAction[] actions)
-    {
-        List<FsmTransition> ts = new List<FsmTransition>();
-        foreach (string t in transitions.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-            ts.Add(new FsmTransition { @event = t.Split('>')[0], toState = t.Split('>')[1] });
-        return new FsmState { name = name, actions = actions, transitions = ts.ToArray() };
-    }
-
-    // The level's FSM on an object; it starts with the first state on the next frame.
-    static PlayMakerFSM Fsm(GameObject go, params FsmState[] states)
-    {
-        PlayMakerFSM pm = go.AddComponent<PlayMakerFSM>();
-        pm.fsm.name = go.name;
-        pm.fsm.states = states;
-        return pm;
-    }
-
-    static PlayMakerFSM Fsm(string name, params FsmState[] states) { return Fsm(new GameObject(name), states); }
-    static FsmOwnerDefault On(GameObject go) { return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = go } }; }
     static FsmInt IntVar(string name) { return new FsmInt { Name = name }; }
     static FsmBool BoolVar(string name) { return new FsmBool { Name = name }; }
     static FsmFloat FloatVar(string name) { return new FsmFloat { Name = name }; }
@@ -280,12 +261,7 @@ public class ActionTests
         Assert.Equal(Vector3.zero, lishuo.transform.position);
     }
 
-    static Monster Wolf(Vector3 at)
-    {
-        GameObject wolf = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Monsters/Wolf"));
-        wolf.transform.position = at;
-        return wolf.GetComponent<Monster>();
-    }
+    static Monster Wolf(Vector3 at) { return Place("Monsters/Wolf", at).GetComponent<Monster>(); }
 
     [Fact]
     public void ReliveObjectRaisesTheListedDead()

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Kit;
 
 // Items in play (pick-ups, shortcut drugs, boxes, the push box), experience and levels, cultivation, and buffs.
 public class ItemPlayTests
@@ -9,13 +10,6 @@ public class ItemPlayTests
     const int Freeze = 1, Bind = 2, Seal = 3, Stone = 4, Stun = 5, Chaos = 6, Poison = 7, Charm = 8, Shrink = 10, StrongPoison = 12;
 
     static Bag bag { get { return Team.Get.bag; } }
-
-    static GameObject Place(string path, Vector3 pos)
-    {
-        GameObject go = Object.Instantiate(Resources.Load<GameObject>(path));
-        go.transform.position = pos;
-        return go;
-    }
 
     [Fact]
     public void SpaceOpensATreasureBoxOnceAndItsDropGoesIntoTheBagWithinReach()

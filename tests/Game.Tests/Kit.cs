@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using HutongGames.PlayMaker;
@@ -68,6 +69,35 @@ public static class Kit
             vector3Variables = new[] { new FsmVector3 { Name = "v_camOffset", Value = new Vector3(0, 6, -8) } } } };
         Program.Wait(1);
         return ResMgr.curCtrlPlayer;
+    }
+
+    // A level's state: "EVENT>State" transitions separated by spaces, then its actions.
+    public static FsmState S(string name, string transitions, params FsmStateAction[] actions)
+    {
+        List<FsmTransition> ts = new List<FsmTransition>();
+        foreach (string t in transitions.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            ts.Add(new FsmTransition { @event = t.Split('>')[0], toState = t.Split('>')[1] });
+        return new FsmState { name = name, actions = actions, transitions = ts.ToArray() };
+    }
+
+    // A level's FSM on an object; it enters its first state on the next frame.
+    public static PlayMakerFSM Fsm(GameObject go, params FsmState[] states)
+    {
+        PlayMakerFSM pm = go.AddComponent<PlayMakerFSM>();
+        pm.fsm.name = go.name;
+        pm.fsm.states = states;
+        return pm;
+    }
+
+    public static PlayMakerFSM Fsm(string name, params FsmState[] states) { return Fsm(new GameObject(name), states); }
+    public static FsmOwnerDefault On(GameObject go) { return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = go } }; }
+
+    // A prefab placed in the scene as a level places it.
+    public static GameObject Place(string prefab, Vector3 pos)
+    {
+        GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab));
+        go.transform.position = pos;
+        return go;
     }
 
     public static GameObject UI(string path)

@@ -11,12 +11,7 @@ public class OverlayTests
     // A level's FSM: one state running the actions, then "Done" on FINISHED or on the event doneOn.
     static PlayMakerFSM Level(string doneOn, params FsmStateAction[] actions)
     {
-        PlayMakerFSM pm = new GameObject("Level").AddComponent<PlayMakerFSM>();
-        pm.fsm.states = new[] {
-            new FsmState { name = "Run", actions = actions, transitions = new[] {
-                new FsmTransition { @event = "FINISHED", toState = "Done" }, new FsmTransition { @event = doneOn, toState = "Done" } } },
-            new FsmState { name = "Done" } };
-        return pm;
+        return Kit.Fsm("Level", Kit.S("Run", "FINISHED>Done " + doneOn + ">Done", actions), Kit.S("Done", ""));
     }
 
     static FsmGameObject Go(GameObject go) { return new FsmGameObject { Value = go }; }
@@ -136,8 +131,8 @@ public class OverlayTests
         Material angry = new Material { name = "Angry" };
         FsmGameObject store = new FsmGameObject();
         PlayMakerFSM level = Level(null,
-            new RPG_Face { actorObject = Owner(hero.gameObject), faceMat = new FsmMaterial { Value = angry }, duration = 1f },
-            new RPG_Face { actorObject = Owner(npc), duration = 2f, storeObject = store });
+            new RPG_Face { actorObject = Kit.On(hero.gameObject), faceMat = new FsmMaterial { Value = angry }, duration = 1f },
+            new RPG_Face { actorObject = Kit.On(npc), duration = 2f, storeObject = store });
         Program.Run(1);
         Assert.Equal("Done", level.ActiveStateName);
         Assert.True(own.enabled);
@@ -150,7 +145,6 @@ public class OverlayTests
         Assert.False(r.enabled);
     }
 
-    static FsmOwnerDefault Owner(GameObject go) { return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = Go(go) }; }
 
     [Fact]
     public void TalkRollsTheLineOutThenKOrAClickShowsAllAndCallsBack()
