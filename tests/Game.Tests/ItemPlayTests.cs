@@ -156,6 +156,7 @@ public class ItemPlayTests
             Assert.Equal(1, hero.ani.speed);
             Assert.Empty(hero.m_Buffer.GetRTData());
         }
+        Vector3 size = hero.myTr.localScale;
         foreach (int id in new[] { Chaos, Charm, Shrink })
         {
             IBuffData b = ResMgr.QueryBuffer(id);
@@ -166,6 +167,7 @@ public class ItemPlayTests
             Assert.False(hero.m_Buffer.ContainSState(b.m_State));
             Assert.Empty(hero.m_Buffer.GetRTData());
         }
+        Assert.Equal(size, hero.myTr.localScale);
 
         // Used from the bag: the elixir adds 20% strength for 30 s, the food heals 10 a second for 10 s.
         hero.m_Buffer.LoadState(StrongPoison, 3);
