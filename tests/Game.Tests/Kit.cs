@@ -15,6 +15,8 @@ public static class Kit
     public static void Boot()
     {
         EngineLoop.Reset();
+        // Every run rolls the same dice, so a test's outcome does not depend on chance.
+        UnityEngine.Random.InitState(1);
         FsmVariables.ResetGlobals();
         ResMgr.isInit = false;
         // A new process starts with ResMgr's cached panels and managers unset.
