@@ -484,7 +484,7 @@ public class PlayTests
         Assert.InRange(hero.m_ComboAttr._str, 0.1f, 0.2f);
         for (int i = 10; i < 80; i++) Team.Get.m_Combo.Attack();
         Assert.InRange(hero.m_CurAttr.curStr - str, 1, 3);
-        Assert.Equal(hero.m_ComboAttr._str + hero.m_CurAttr.curStr - str, 1.8f, 3.6f);
+        Assert.InRange(hero.m_ComboAttr._str + hero.m_CurAttr.curStr - str, 1.8f, 3.6f);
         Assert.Equal(hero.m_CurAttr.curDef, Team.Get.QueryPlayer(1).m_CurAttr.curDef);
     }
 }
