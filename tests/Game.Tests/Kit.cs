@@ -46,29 +46,20 @@ public static class Kit
         Program.Wait(1);
         Program.Click("DCLevelPanel/Normal");
         Program.Wait(1);
-        var level = new GameObject("Level").AddComponent<PlayMakerFSM>();
-        var states = new System.Collections.Generic.List<FsmState>();
+        var states = new List<FsmState>();
         var vars = new FsmGameObject[heroIds.Length];
         for (int i = 0; i < heroIds.Length; i++)
         {
             vars[i] = new FsmGameObject { Name = "v_hero" + i };
-            states.Add(new FsmState
-            {
-                name = "Join" + i,
-                transitions = new[] { new FsmTransition { @event = "FINISHED", toState = i + 1 < heroIds.Length ? "Join" + (i + 1) : "Control" } },
-                actions = new FsmStateAction[]
-                {
-                    new HutongGames.PlayMaker.Actions.RPG_CreateObj { gameObject = new FsmGameObject { Value = ResMgr.QueryPlayerShow(heroIds[i]) },
-                        storeObject = new FsmGameObject { Name = vars[i].Name }, position = new FsmVector3 { Value = new Vector3(2 * i, 0, 0) } },
-                    new HutongGames.PlayMaker.Actions.RPG_PlayerJoin { gameObject = new FsmGameObject { Name = vars[i].Name },
-                        storeObject = new FsmGameObject { Name = vars[i].Name } },
-                },
-            });
+            states.Add(S("Join" + i, "FINISHED>" + (i + 1 < heroIds.Length ? "Join" + (i + 1) : "Control"),
+                new HutongGames.PlayMaker.Actions.RPG_CreateObj { gameObject = new FsmGameObject { Value = ResMgr.QueryPlayerShow(heroIds[i]) },
+                    storeObject = new FsmGameObject { Name = vars[i].Name }, position = new FsmVector3 { Value = new Vector3(2 * i, 0, 0) } },
+                new HutongGames.PlayMaker.Actions.RPG_PlayerJoin { gameObject = new FsmGameObject { Name = vars[i].Name },
+                    storeObject = new FsmGameObject { Name = vars[i].Name } }));
         }
-        states.Add(new FsmState { name = "Control", actions = new FsmStateAction[] {
-            new HutongGames.PlayMaker.Actions.RPG_GetControl { camOffset = new FsmVector3 { Name = "v_camOffset" } } } });
-        level.fsm = new Fsm { name = "Level", states = states.ToArray(), variables = new FsmVariables { gameObjectVariables = vars,
-            vector3Variables = new[] { new FsmVector3 { Name = "v_camOffset", Value = new Vector3(0, 6, -8) } } } };
+        states.Add(S("Control", "", new HutongGames.PlayMaker.Actions.RPG_GetControl { camOffset = new FsmVector3 { Name = "v_camOffset" } }));
+        Fsm("Level", states.ToArray()).fsm.variables = new FsmVariables { gameObjectVariables = vars,
+            vector3Variables = new[] { new FsmVector3 { Name = "v_camOffset", Value = new Vector3(0, 6, -8) } } };
         Program.Wait(1);
         return ResMgr.curCtrlPlayer;
     }
