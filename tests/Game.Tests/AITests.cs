@@ -39,8 +39,7 @@ public class AITests
     public void MoveToCarriesAnActorAlongACameraPathPlayingRunThenIdle()
     {
         Kit.Boot();
-        GameObject path = Object.Instantiate(Resources.Load<GameObject>("Paths/CamPath"));
-        path.transform.position = new Vector3(0, 0, 5);
+        GameObject path = Kit.Place("Paths/CamPath", new Vector3(0, 0, 5));
         GameObject actor = new GameObject("Actor");
         Animator ani = actor.AddComponent<Animator>();
         ani.states.Add(new Animator.State { name = "idle", loop = true });

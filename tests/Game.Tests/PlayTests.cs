@@ -13,8 +13,7 @@ public class PlayTests
     // off (it starts far away so that its first frame does not attack).
     static Monster Wolf(Vector3 pos)
     {
-        GameObject go = Object.Instantiate(Resources.Load<GameObject>("Monsters/Wolf"));
-        go.transform.position = pos + Vector3.forward * 100;
+        GameObject go = Kit.Place("Monsters/Wolf", pos + Vector3.forward * 100);
         Program.Run(1);
         Monster m = go.GetComponent<Monster>();
         m.aiFsm.enabled = false;
@@ -88,7 +87,7 @@ public class PlayTests
     public void ALeadRailPutsTheCameraOnItsLineAndTurnsTheKeysWithIt()
     {
         Player hero = Kit.Play(1);
-        Object.Instantiate(Resources.Load<GameObject>("Paths/LeadRail")).transform.position = new Vector3(0, 0, -1);
+        Kit.Place("Paths/LeadRail", new Vector3(0, 0, -1));
         Program.Run(2);
         Vector3 cam = ResMgr.curCam.transform.position;
         Assert.Equal(6, cam.x, 2);
