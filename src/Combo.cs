@@ -15,6 +15,8 @@ public class Combo {
     public void Attack()
     {
         _num++;
+        if (_num > Team.Get.m_MaxCombo)
+            Team.Get.m_MaxCombo = _num;
         if (_num > 1)
             ResMgr.UI_Combo.Combo(_num);
 

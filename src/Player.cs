@@ -359,10 +359,10 @@ public class Player : Actor
             Destroy(reliveEff, 1.5f);
         }
 
-        SetAI(true, true);
         m_Buffer.Clear();
         // Buffs are cleared and HP is set to full before the base relive runs.
         m_CurAttr.curHp = m_CurAttr.maxHp;
+        SetAI(true, true);
         curSkill = null;
 
         base.OnRelive(bEffect);

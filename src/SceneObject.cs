@@ -21,6 +21,25 @@ public class SceneObject : MonoBehaviour
         gameObject.SetActive(!m_Hide);
     }
 
+    // While the controlled hero is within this object's trigger, Space (or K with no target near)
+    // interacts with it.
+    void OnTriggerEnter(Collider other)
+    {
+        if (ResMgr.curCtrlPlayer && other.gameObject == ResMgr.curCtrlPlayer.gameObject && !ResMgr.jiaohu.Contains(gameObject))
+            ResMgr.jiaohu.Add(gameObject);
+    }
+
+    void OnTriggerExit(Collider other)
+    {
+        if (ResMgr.curCtrlPlayer && other.gameObject == ResMgr.curCtrlPlayer.gameObject)
+            ResMgr.jiaohu.Remove(gameObject);
+    }
+
+    void OnDestroy()
+    {
+        ResMgr.jiaohu.Remove(gameObject);
+    }
+
     public
         bool ai
     {

@@ -27,7 +27,8 @@ public class UIF_Skip : MonoBehaviour
         //始终保持在最上层
         transform.SetAsLastSibling();
 
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // With the HUD up, UIF_Role already passes Esc to the top of the Esc stack.
+        if (Input.GetKeyDown(KeyCode.Escape) && !ResMgr.UIRoot.GetComponentInChildren<UIF_Role>())
         {
             OnEscKey();
         }
@@ -35,7 +36,6 @@ public class UIF_Skip : MonoBehaviour
 
     void OnEscKey()
     {
-        // Pops on every press, so a second press would pop an entry belonging to another screen.
         ResMgr.escStack.Pop();
         if (_fsm)
         {

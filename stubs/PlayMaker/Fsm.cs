@@ -90,6 +90,13 @@ namespace HutongGames.PlayMaker
             Go(GetState(startState) ?? (states.Length > 0 ? states[0] : null));
         }
 
+        internal void Stop()
+        {
+            if (active != null && !busy) active.Exit();
+            active = null;
+            started = false;
+        }
+
         internal void Update()
         {
             if (active == null || busy) return;

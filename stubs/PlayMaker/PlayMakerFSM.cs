@@ -18,6 +18,7 @@
 // one, else a new local. Globals: Resources "PlayMakerGlobals.asset" {"type": "PlayMakerGlobals",
 // "fields": {"variables": {...}}}, if present; GetFsm* on GlobalVariables creates missing ones.
 // The start state is entered at Start (or by the first event sent before it); unset startState = first state.
+// As PlayMaker's default "reset on disable": disabled, it leaves its state, and enabled again it starts over.
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -35,6 +36,7 @@ public class PlayMakerFSM : MonoBehaviour
     void Awake() { fsm.Init(this); }
     void Start() { fsm.Start(this); }
     void Update() { fsm.Start(this); fsm.Update(); }
+    void OnDisable() { fsm.Stop(); }
 }
 
 public class PlayMakerGlobals : ScriptableObject

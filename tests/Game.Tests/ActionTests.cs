@@ -266,7 +266,7 @@ public class ActionTests
     [Fact]
     public void ReliveObjectRaisesTheListedDead()
     {
-        Kit.Play(1);
+        Player hero = Kit.Play(1);
         Monster wolf = Wolf(new Vector3(30, 0, 0));
         Program.Run(1);
         wolf.KillMySelf(false);
@@ -276,6 +276,15 @@ public class ActionTests
         Assert.True(wolf.gameObject.activeSelf);
         Assert.False(wolf.IsDead());
         Assert.True(wolf.aiFsm.enabled);
+
+        // Killed in sight, its AI goes to "Dead"; cleared and raised near the hero, it starts over and bites.
+        wolf.KillMySelf(true);
+        Assert.Equal("Dead", wolf.aiFsm.ActiveStateName);
+        wolf.transform.position = new Vector3(0, 0, 3);
+        Fsm("Level", S("Clear", "FINISHED>Relive", new RPG_ClsBody { tag = "Monster" }),
+            S("Relive", "", new RPG_ReliveObject { m_Target = new[] { new FsmGameObject { Value = wolf.gameObject } } }));
+        Program.Wait(3);
+        Assert.True(hero.curHP < hero.maxHP);
     }
 
     [Fact]
@@ -314,19 +323,16 @@ public class ActionTests
     }
 
     [Fact]
-    public void InASafeAreaTheAttackKeyTalksInsteadOfAttacking()
+    public void InASafeAreaTheAttackKeyInteractsInsteadOfAttacking()
     {
         Player hero = Kit.Play(1);
         Monster wolf = Wolf(new Vector3(0, 0, 2));
-        GameObject npc = new GameObject("Npc");
-        npc.transform.position = new Vector3(-2, 0, 0);
-        PlayMakerFSM talk = Fsm(npc, S("Idle", "PLAYER_JIAOHU>Talk"), S("Talk", ""));
-        ResMgr.jiaohu.Add(npc);
+        GameObject box = Place("Props/Box", new Vector3(-1.5f, 0, 0));
         Fsm("Level", S("Enter", "", new RPG_EnterSafeArea()));
         Program.Run(1);
         Assert.True(Team.Get.insafearea);
         Program.Key("K");
-        Assert.Equal("Talk", talk.ActiveStateName);
+        Assert.Equal("Opened", box.GetComponent<PlayMakerFSM>().ActiveStateName);
         Assert.Null(hero.curSkill);
         Assert.Equal(wolf.maxHP, wolf.curHP);
     }

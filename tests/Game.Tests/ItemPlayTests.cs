@@ -18,7 +18,6 @@ public class ItemPlayTests
         Player hero = Kit.Play(1);
         GameObject box = Place("Props/Box", hero.myTr.position + hero.myTr.forward * 1.5f);
         Program.Run(1);
-        ResMgr.jiaohu.Add(box);   // the level's trigger around the box
         Program.Key("Space");
         Assert.Contains(11001, ResMgr.gevent);
         Assert.Equal(60, hero.m_CurAttr.curExp);
@@ -35,15 +34,17 @@ public class ItemPlayTests
 
         // Placed again (a scene reloaded), the box knows it was opened: Space gives nothing more.
         Object.Destroy(box);
-        ResMgr.jiaohu.Clear();
         box = Place("Props/Box", hero.myTr.position + hero.myTr.forward * 1.5f);
         Program.Run(2);
         Assert.Equal("Opened", box.GetComponent<PlayMakerFSM>().ActiveStateName);
-        ResMgr.jiaohu.Add(box);
         Program.Key("Space");
         Program.Wait(1);
         Assert.Empty(Object.FindObjectsOfType<MapItem>());
         Assert.Equal(60, hero.m_CurAttr.curExp);
+        // Out of its reach, the box is no longer at hand.
+        hero.myTr.position += Vector3.right * 5;
+        Program.Run(1);
+        Assert.Empty(ResMgr.jiaohu);
     }
 
     [Fact]

@@ -118,6 +118,7 @@ public class OverlayTests
         combo.Attack();
         Assert.True(panel.activeSelf);
         Assert.Equal("2", Text(panel, "Num"));
+        Assert.Equal(4, Singleton<Team>.Get.m_MaxCombo);
     }
 
     [Fact]
@@ -209,7 +210,10 @@ public class OverlayTests
     [Fact]
     public void SkipButtonSendsPlayerSkipToTheLevelThatCreatedIt()
     {
-        Kit.ToLogin();
+        // With the HUD up and a menu under the skip panel, one Esc skips and leaves the menu's entry.
+        Kit.Play(1);
+        ResMgr.MenuBox(new[] { "取消" }, new System.Action[] { null });
+        GameObject menu = ResMgr.escStack.Peek();
         FsmGameObject store = new FsmGameObject();
         PlayMakerFSM level = Level("PLAYER_SKIP", new RPG_CreatePanel { prefab = Go(Prefab("SkipPanel")), storeObject = store }, new Wait());
         Program.Run(2);
@@ -218,7 +222,7 @@ public class OverlayTests
         Assert.Same(store.Value, ResMgr.escStack.Peek());
         Program.Key("Escape");
         Assert.Equal("Done", level.ActiveStateName);
-        Assert.Empty(ResMgr.escStack);
+        Assert.Equal(new[] { menu }, ResMgr.escStack);
         UnityEngine.Object.Destroy(store.Value);
 
         PlayMakerFSM again = Level("PLAYER_SKIP", new RPG_CreatePanel { prefab = Go(Prefab("SkipPanel")) }, new Wait());
@@ -393,11 +397,24 @@ public class OverlayTests
     [Fact]
     public void FinalPanelActionShowsTheEnding()
     {
-        Kit.ToLogin();
+        Player hero = Kit.Play(1);
         PlayMakerFSM level = Level(null, new RPG_FinalPanel());
         Program.Run(1);
         Assert.Equal("Done", level.ActiveStateName);
         Assert.Equal("全剧终", Text(Kit.UI("FinalPanel(Clone)"), "Text"));
+        // A key goes back to the login screen, with no HUD over it and no hero to steer.
+        Program.Wait(2.5f);
+        Program.Key("Space");
+        Program.Wait(1);
+        foreach (string hud in new[] { "RolePanel(Clone)", "JoyPanel(Clone)", "SkillPanel(Clone)" })
+            Assert.False(Kit.UI(hud).activeSelf);
+        Vector3 at = hero.transform.position;
+        Input.SetKey(KeyCode.W, true);
+        Program.Run(10);
+        Input.SetKey(KeyCode.W, false);
+        Assert.Equal(at, hero.transform.position);
+        Program.Key("Q");
+        Assert.Null(Kit.UI("RecordPanel(Clone)"));
     }
 
     [Fact]

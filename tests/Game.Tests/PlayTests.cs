@@ -204,22 +204,15 @@ public class PlayTests
     }
 
     [Fact]
-    public void SpaceOrKWithNoMonsterNearInteracts()
+    public void TheAttackKeyWithNoMonsterNearInteracts()
     {
         Player hero = Kit.Play(1);
-        var npc = new GameObject("Npc").AddComponent<PlayMakerFSM>();
-        npc.transform.position = new Vector3(3, 0, 0);
-        npc.fsm = new Fsm { states = new[] {
-            new FsmState { name = "Wait", transitions = new[] { new FsmTransition { @event = "PLAYER_JIAOHU", toState = "Talk" } } },
-            new FsmState { name = "Talk", transitions = new[] { new FsmTransition { @event = "PLAYER_JIAOHU", toState = "Bye" } } },
-            new FsmState { name = "Bye" } } };
-        ResMgr.jiaohu.Add(npc.gameObject);
-        Program.Key("Space");
-        Assert.Equal("Talk", npc.ActiveStateName);
-        Assert.True(Vector3.Angle(hero.transform.forward, Vector3.right) < 1);
+        PlayMakerFSM box = Kit.Place("Props/Box", new Vector3(2, 0, 0)).GetComponent<PlayMakerFSM>();
         Wolf(new Vector3(0, 0, 5));
+        Program.Run(1);
         Program.Key("K");
-        Assert.Equal("Bye", npc.ActiveStateName);
+        Assert.Equal("Opened", box.ActiveStateName);
+        Assert.True(Vector3.Angle(hero.transform.forward, Vector3.right) < 1);
     }
 
     [Fact]
@@ -373,6 +366,9 @@ public class PlayTests
         Assert.Equal(hero.maxHP, hero.curHP);
         Assert.Equal(new Vector3(10, 0, 0), hero.transform.position);
         Assert.NotNull(hero.transform.Find("Relive(Clone)"));
+        // Raised, the teammate gets up and follows the hero under control.
+        Program.Wait(3);
+        Assert.InRange(Vector3.Distance(hero.transform.position, yg.transform.position), 0, 3);
     }
 
     // Damage rules: base att²/(att+def) × the skill's rate; metal beats wood ×1.5 and fire ×0.75 on basic

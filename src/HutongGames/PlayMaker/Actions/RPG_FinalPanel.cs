@@ -7,6 +7,8 @@ namespace HutongGames.PlayMaker.Actions
     {
         public override void OnEnter()
         {
+            // As on death, the team gives up control before the ending shows.
+            Team.Get.OnLeaveCtrl(true, true, 0.6f);
             UIF_Final uif_final = null;
             // The prefab path is built under Application.dataPath. uif_final is only the ref
             // target that InitPanel fills.
