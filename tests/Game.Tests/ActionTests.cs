@@ -331,7 +331,7 @@ public class ActionTests
         Assert.Equal(wolf.maxHP, wolf.curHP);
     }
 
-    const int Recipe = 10410011, DangGui = 10510011, GanCao = 10510012, FengMi = 10510013, MuTan = 10510014, YaoZha = 10510015, RedDrug = 10310001, Antidote = 10310002;
+    const int Recipe = 10410011, JinChuangFang = 10410002, Herb = 10510001, DangGui = 10510011, GanCao = 10510012, FengMi = 10510013, MuTan = 10510014, YaoZha = 10510015, RedDrug = 10310001, Antidote = 10310002;
 
     // The player opens the bag (E), clicks the recipe and picks 使用 in its menu, then closes the bag.
     static void UseFromBag(string name)
@@ -361,22 +361,22 @@ public class ActionTests
     {
         Player hero = Kit.Play(1);
         Bag bag = Team.Get.bag;
-        Give(Recipe, 1, DangGui, 2, GanCao, 1, FengMi, 1);
+        Give(JinChuangFang, 1, Herb, 1, DangGui, 1, FengMi, 1);
         // No fuel: the recipe's own FSM stops there and nothing is consumed.
-        UseFromBag("回春散方");
-        PlayMakerFSM fsm = GameObject.Find("HuiChunFangFsm(Clone)").GetComponent<PlayMakerFSM>();
+        UseFromBag("金创药方");
+        PlayMakerFSM fsm = GameObject.Find("YaoFangFsm(Clone)").GetComponent<PlayMakerFSM>();
         Assert.Equal("Lack", fsm.ActiveStateName);
         Assert.Same(ResMgr.QueryItem(MuTan), fsm.FsmVariables.GetFsmObject("v_Lack").Value);
         Assert.Same(hero.gameObject, fsm.FsmVariables.GetFsmGameObject("v_User").Value);
-        Assert.Equal(2, bag.ItemCount(DangGui));
+        Assert.Equal(1, bag.ItemCount(Herb));
 
         Give(MuTan, 1);
-        UseFromBag("回春散方");
+        UseFromBag("金创药方");
         Assert.Equal(1, bag.ItemCount(RedDrug));
-        Assert.Equal(0, bag.ItemCount(DangGui) + bag.ItemCount(GanCao) + bag.ItemCount(FengMi));
+        Assert.Equal(0, bag.ItemCount(Herb) + bag.ItemCount(DangGui) + bag.ItemCount(FengMi));
         // Fuel is needed but not burnt; the recipe is kept.
         Assert.Equal(1, bag.ItemCount(MuTan));
-        Assert.Equal(1, bag.ItemCount(Recipe));
+        Assert.Equal(1, bag.ItemCount(JinChuangFang));
     }
 
     // The pharmacy's pot waits for one group of the recipe's materials.
@@ -472,11 +472,14 @@ public class ActionTests
         Assert.Equal(96, pm.FsmVariables.GetFsmFloat("v_Best").Value);
         Assert.Equal(2, pm.FsmVariables.GetFsmFloat("v_DanYao").Value);
 
-        // A wrong material blasts the pot: the failure product instead.
-        Give(DangGui, 2, GanCao, 1, FengMi, 1);
-        UseFromBag("回春散方");
+        // 金创药方 past its main and auxiliary drugs; a wrong guide blasts the pot: the failure product instead.
+        Give(JinChuangFang, 1, Herb, 1, DangGui, 1, FengMi, 1);
+        UseFromBag("金创药方");
         Program.Wait(3.2f);
         Assert.Equal("Main", pm.ActiveStateName);
+        put(Herb);
+        put(DangGui);
+        Assert.Equal("Guide", pm.ActiveStateName);
         put(GanCao);
         Assert.Equal("Idle", pm.ActiveStateName);
         Assert.Equal(1, bag.ItemCount(YaoZha));

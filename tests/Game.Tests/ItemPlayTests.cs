@@ -157,17 +157,20 @@ public class ItemPlayTests
             Assert.Empty(hero.m_Buffer.GetRTData());
         }
         Vector3 size = hero.myTr.localScale;
+        Monster wolf = Place("Monsters/Wolf", new Vector3(0, 0, 40)).GetComponent<Monster>();
         foreach (int id in new[] { Chaos, Charm, Shrink })
         {
             IBuffData b = ResMgr.QueryBuffer(id);
             hero.m_Buffer.LoadState(id, 1);
             Assert.True(hero.m_Buffer.ContainSState(b.m_State));
-            if (id == Shrink) Assert.Equal(0.5f, hero.myTr.localScale.x);
+            if (id == Shrink) { wolf.m_Buffer.LoadState(id, 1); Assert.Equal(0.5f, hero.myTr.localScale.x); }
             Program.Wait(1.2f);
             Assert.False(hero.m_Buffer.ContainSState(b.m_State));
             Assert.Empty(hero.m_Buffer.GetRTData());
         }
         Assert.Equal(size, hero.myTr.localScale);
+        // The wolf, like the hero, comes back at the size it ships at.
+        Assert.Equal(Resources.Load<GameObject>("Monsters/Wolf").transform.localScale, wolf.myTr.localScale);
 
         // Used from the bag: the elixir adds 20% strength for 30 s, the food heals 10 a second for 10 s.
         hero.m_Buffer.LoadState(StrongPoison, 3);

@@ -171,6 +171,7 @@ public class MenuTests
         Assert.Equal("李朔", Txt("MainSkillPanel(Clone)/SkillView/RoleName/Text"));
         Assert.Contains(p.m_Skill.skill1.Name, Rows(SkillList));
         Assert.DoesNotContain(p.m_Skill.jiqi.Name, Rows(SkillList));
+        Assert.StartsWith("近身攻击身前之敌，每次击中可得集气。", Txt("MainSkillPanel(Clone)/SkillListView/Info"));
         SkillNode sk1 = p.m_Skill.skill1;
         Assert.True(Kit.UI("MainSkillPanel(Clone)/SkillView/Skill1/Icon").activeSelf);
 

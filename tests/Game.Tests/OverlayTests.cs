@@ -515,7 +515,8 @@ public class OverlayTests
         Assert.False(skill1.interactable);
         hero.m_Buffer.RemoveSState(SpeState.封印);
 
-        hero.m_Skill.SkillGet(ResMgr.QuerySkill(21), true);
+        hero.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(10130001));
+        hero.m_Equip.AddDevelop(150);
         Assert.True(Active(bar, "FaBaoSkill"));
         Button fabao = bar.transform.Find("FaBaoSkill/CDButton").GetComponent<Button>();
         Image cd = fabao.transform.Find("CD").GetComponent<Image>();

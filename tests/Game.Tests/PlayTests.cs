@@ -316,8 +316,9 @@ public class PlayTests
     {
         Player hero = Kit.Play(1);
         Monster wolf = Wolf(new Vector3(0, 0, 4));
-        // As a fabao whose development is complete gives it when put on.
-        hero.m_Skill.SkillGet(ResMgr.QuerySkill(21), true);
+        // The fabao put on grows to its end, as hits on monsters grow it, and gives its skill.
+        hero.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(10130001));
+        hero.m_Equip.AddDevelop(150);
         Program.Run(1);
         Assert.True(Kit.UI("SkillPanel(Clone)/FaBaoSkill").activeSelf);
         Program.Key("U");

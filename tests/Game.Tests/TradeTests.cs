@@ -51,7 +51,7 @@ public class TradeTests
         return label;
     }
 
-    const int Drug = 10310001, Sword = 10110001;
+    const int Drug = 10310001, Sword = 10110001, Herb = 10510001;
 
     [Fact]
     public void BuyingAtTheShopTakesTheMoneyAndFillsTheBag()
@@ -105,12 +105,13 @@ public class TradeTests
         Bag bag = Team.Get.bag;
         bag.money = 100;
         bag.Add(ResMgr.QueryItem(Drug), 3, Bag.Resean.返包);
+        bag.Add(ResMgr.QueryItem(Herb), 1, Bag.Resean.返包);
         UIF_Trade shop = ResMgr.UI_Trade;
         shop.Show(TradeType.Sale, null, 1, null);
         Program.Run(1);
         Assert.Equal("当铺", Txt(shop, "Title/Text"));
         Transform rows = shop.transform.Find("BagPanel/ItemRect/Content");
-        Assert.Equal(1, rows.childCount);
+        Assert.Equal(2, rows.childCount);
         Assert.Equal("㉤ 25", Txt(rows, "Item (0)/Button/Price"));
         Assert.Equal("出售x1", Choose(rows.Find("Item (0)/Button").gameObject));
         Assert.Equal(125, bag.money);
@@ -119,6 +120,8 @@ public class TradeTests
         Assert.Equal("出售x2", Choose(rows.Find("Item (0)/Button").gameObject));
         Assert.Equal(175, bag.money);
         Assert.Equal("0", Txt(rows, "Item (0)/Button/Num"));
+        Assert.Equal("出售x1", Choose(rows.Find("Item (1)/Button").gameObject));
+        Assert.Equal(180, bag.money);
         // Nothing left to sell: the row greys and opens no menu; closing drops the empty entry.
         Program.Run(1);
         Assert.Equal(Color.gray, rows.Find("Item (0)/Button/Name").GetComponent<Text>().color);
