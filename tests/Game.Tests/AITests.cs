@@ -12,18 +12,6 @@ using Random = UnityEngine.Random;
 // object actions run in FSMs as a level, a monster or an item holds them (issue 9).
 public class AITests
 {
-    static FsmGameObject Go(GameObject go) { return new FsmGameObject { Value = go }; }
-
-    // A level places a monster or an NPC and sets its patrol centre, as a scene instance would.
-    static T Spawn<T>(string prefab, Vector3 pos) where T : Actor
-    {
-        GameObject go = Kit.Place(prefab, pos);
-        go.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmVector3("v_SpawnPos").Value = pos;
-        return go.GetComponent<T>();
-    }
-
-    static Monster Spawn(string prefab, Vector3 pos) { return Spawn<Monster>(prefab, pos); }
-
     // Runs frames until the condition holds (at most the given seconds); false if it never did.
     static bool Until(Func<bool> done, float seconds)
     {
@@ -100,7 +88,7 @@ public class AITests
         Player hero = Kit.Play(1);
         Random.InitState(2);
         Vector3 spawn = new Vector3(12, 0, 0);
-        Monster wolf = Spawn("Monsters/Wolf", spawn);
+        Monster wolf = Spawn<Monster>("Monsters/Wolf", spawn);
         PlayMakerFSM ai = wolf.GetComponent<PlayMakerFSM>();
         ai.FsmVariables.GetFsmFloat("v_Skill1Rate").Value = 0;
         ai.FsmVariables.GetFsmFloat("v_Skill2Rate").Value = 0;
@@ -150,8 +138,8 @@ public class AITests
     {
         Player hero = Kit.Play(1);
         // A wounded wolf lies near the hero, its AI off.
-        Monster hurt = Spawn("Monsters/Wolf", new Vector3(5, 0, 4));
-        Monster wolf = Spawn("Monsters/Wolf", new Vector3(5, 0, 0));
+        Monster hurt = Spawn<Monster>("Monsters/Wolf", new Vector3(5, 0, 4));
+        Monster wolf = Spawn<Monster>("Monsters/Wolf", new Vector3(5, 0, 0));
         PlayMakerFSM ai = wolf.GetComponent<PlayMakerFSM>();
         ai.FsmVariables.GetFsmFloat("v_Skill1Rate").Value = 0;
         ai.FsmVariables.GetFsmFloat("v_Skill2Rate").Value = 100;
@@ -217,7 +205,7 @@ public class AITests
     {
         Player hero = Kit.Play(1);
         Random.InitState(5);
-        Monster wolf = Spawn("Monsters/Wolf", new Vector3(0, 0, 8));
+        Monster wolf = Spawn<Monster>("Monsters/Wolf", new Vector3(0, 0, 8));
         Program.Run(1);
         ItemDartData dart = (ItemDartData)ResMgr.QueryItem(10610001);
         Team.Get.bag.SetItemCount(dart.ID, 3);

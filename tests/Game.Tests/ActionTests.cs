@@ -31,11 +31,12 @@ public class ActionTests
                 new RPG_EventSet { funEventID = InteEvent.夜晚, setToMemory = true },
                 new RPG_EventSet { eventID = 501 },
                 new RPG_EventSet { selfSPEvent = true },
-                new RPG_EventGet { gameObject = new FsmOwnerDefault(), eventVar = IntVar("v_id") }),
+                new RPG_EventGet { gameObject = new FsmOwnerDefault(), eventVar = IntVar("v_id") },
+                new RPG_RegTriggerTransportObject { gameObject = new FsmOwnerDefault() }),
             S("Hold", "GO>Check"),
             S("Check", "YES>Clear NO>Fail",
                 new RPG_EventCheck { andEvents = new[] { (FsmInt)100, 501, IntVar("v_id") }, storeResult = BoolVar("v_all"), trueEvent = "YES", falseEvent = "NO" }),
-            S("Clear", "FINISHED>Again", new RPG_EventClear { funEventID = InteEvent.夜晚, eventID = 501 }),
+            S("Clear", "FINISHED>Again", new RPG_EventClear { funEventID = InteEvent.夜晚, eventID = 501 }, new RPG_RemoveTriggerTransportObject { gameObject = new FsmOwnerDefault() }),
             S("Again", "YES>Fail NO>Done", new RPG_EventCheck { funEventID = InteEvent.夜晚, trueEvent = "YES", falseEvent = "NO" }),
             S("Fail", ""),
             S("Done", ""));
@@ -47,6 +48,7 @@ public class ActionTests
         Assert.Contains(501, ResMgr.gevent);
         Assert.Contains(777, ResMgr.gevent);
         Assert.Equal(777, pm.FsmVariables.GetFsmInt("v_id").Value);
+        Assert.Contains(gate, ResMgr.triggerTransportObj);
 
         pm.SendEvent("GO");
         Assert.Equal("Done", pm.ActiveStateName);
@@ -54,6 +56,7 @@ public class ActionTests
         Assert.DoesNotContain(100, ResMgr.mevent);
         Assert.DoesNotContain(501, ResMgr.gevent);
         Assert.Contains(777, ResMgr.gevent);
+        Assert.DoesNotContain(gate, ResMgr.triggerTransportObj);
     }
 
     [Fact]
@@ -108,21 +111,6 @@ public class ActionTests
     }
 
     [Fact]
-    public void TriggerTransportObjectsAreRegisteredAndRemoved()
-    {
-        Kit.Boot();
-        GameObject stone = new GameObject("Stone");
-        PlayMakerFSM pm = Fsm(stone,
-            S("Reg", "", new RPG_RegTriggerTransportObject { gameObject = new FsmOwnerDefault() }),
-            S("Remove", "", new RPG_RemoveTriggerTransportObject { gameObject = new FsmOwnerDefault() }));
-        pm.fsm.globalTransitions = new[] { new FsmTransition { @event = "LEAVE", toState = "Remove" } };
-        Program.Run(1);
-        Assert.Contains(stone, ResMgr.triggerTransportObj);
-        pm.SendEvent("LEAVE");
-        Assert.DoesNotContain(stone, ResMgr.triggerTransportObj);
-    }
-
-    [Fact]
     public void RemoveQuestCompletesTheQuest()
     {
         Kit.Boot();
@@ -143,7 +131,7 @@ public class ActionTests
         GameObject role = new GameObject("RolePos"), cam = new GameObject("CamPos");
         role.transform.SetParent(portal.transform);
         cam.transform.SetParent(portal.transform);
-        PlayMakerFSM pm = Fsm(portal, S("Reg", "AGAIN>Reg", new RPG_RegPortal { gameObject = new FsmOwnerDefault(), rolePos = new FsmGameObject { Value = role }, camPos = new FsmGameObject { Value = cam }, eventID = 7 }));
+        PlayMakerFSM pm = Fsm(portal, S("Reg", "AGAIN>Reg", new RPG_RegPortal { gameObject = new FsmOwnerDefault(), rolePos = Go(role), camPos = Go(cam), eventID = 7 }));
         Program.Run(1);
         portal.GetComponent<SP_SceneName>().m_Location = "别处";
         pm.SendEvent("AGAIN");
@@ -158,7 +146,7 @@ public class ActionTests
     static bool Tipped(string part)
     {
         foreach (UIF_Tip tip in UnityEngine.Object.FindObjectsOfType<UIF_Tip>())
-            if (tip.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text.Contains(part)) return true;
+            if (Txt("Text", tip).Contains(part)) return true;
         return false;
     }
 
@@ -168,7 +156,7 @@ public class ActionTests
         Player lishuo = Kit.Play(1);
         GameObject yg = UnityEngine.Object.Instantiate(ResMgr.QueryPlayerShow(2));
         FsmVariables.GlobalVariables.GetFsmGameObject("g_YouGuang");
-        Fsm("Level", S("Join", "", new RPG_PlayerJoin { gameObject = new FsmGameObject { Value = yg }, storeObject = GoVar("g_YouGuang"), playerLevel = 5 }));
+        Fsm("Level", S("Join", "", new RPG_PlayerJoin { gameObject = Go(yg), storeObject = GoVar("g_YouGuang"), playerLevel = 5 }));
         Program.Run(1);
         Player youguang = yg.GetComponent<Player>();
         Assert.True(Team.Get.IsInBattle(youguang));
@@ -233,7 +221,7 @@ public class ActionTests
         Player hero = Kit.Play(1);
         SkillNode skill = ResMgr.QuerySkill(103);
         Assert.False(hero.m_Skill.Exist(103));
-        Fsm("Level", S("Teach", "", new RPG_GetSkill { gameObject = new FsmGameObject { Value = hero.gameObject }, skill = skill }));
+        Fsm("Level", S("Teach", "", new RPG_GetSkill { gameObject = Go(hero.gameObject), skill = skill }));
         Program.Run(1);
         Assert.True(hero.m_Skill.Exist(103));
         Assert.Same(skill, hero.m_Skill.skill2);
@@ -241,37 +229,13 @@ public class ActionTests
     }
 
     [Fact]
-    public void ReliveRaisesTheFallenTeamAtThePoint()
-    {
-        Player lishuo = Kit.Play(1, 2);
-        Player youguang = Team.Get.QueryPlayer(2);
-        youguang.transform.position = new Vector3(20, 0, 0);
-        youguang.OnTrapDamage(new TrapDamageParam(AState.Hit, Vector3.zero, 100000, FFType.ByEnemy));
-        Assert.True(youguang.IsDead());
-        lishuo.m_CurAttr.curHp = 1;
-        GameObject shrine = new GameObject("Shrine");
-        shrine.transform.position = new Vector3(3, 0, 3);
-        Fsm(shrine, S("Relive", "", new RPG_Relive { showEffect = false }));
-        Program.Run(1);
-        Assert.False(youguang.IsDead());
-        Assert.Equal(youguang.m_CurAttr.maxHp, youguang.m_CurAttr.curHp);
-        Assert.Equal(new Vector3(3, 0, 3), youguang.transform.position);
-        // The living are healed where they stand.
-        Assert.Equal(lishuo.m_CurAttr.maxHp, lishuo.m_CurAttr.curHp);
-        Assert.Equal(Vector3.zero, lishuo.transform.position);
-    }
-
-    static Monster Wolf(Vector3 at) { return Place("Monsters/Wolf", at).GetComponent<Monster>(); }
-
-    [Fact]
     public void ReliveObjectRaisesTheListedDead()
     {
         Player hero = Kit.Play(1);
         Monster wolf = Wolf(new Vector3(30, 0, 0));
-        Program.Run(1);
         wolf.KillMySelf(false);
         Assert.False(wolf.gameObject.activeSelf);
-        Fsm("Level", S("Relive", "", new RPG_ReliveObject { m_Target = new[] { new FsmGameObject { Value = wolf.gameObject } } }));
+        Fsm("Level", S("Relive", "", new RPG_ReliveObject { m_Target = new[] { Go(wolf.gameObject) } }));
         Program.Run(1);
         Assert.True(wolf.gameObject.activeSelf);
         Assert.False(wolf.IsDead());
@@ -282,7 +246,7 @@ public class ActionTests
         Assert.Equal("Dead", wolf.aiFsm.ActiveStateName);
         wolf.transform.position = new Vector3(0, 0, 3);
         Fsm("Level", S("Clear", "FINISHED>Relive", new RPG_ClsBody { tag = "Monster" }),
-            S("Relive", "", new RPG_ReliveObject { m_Target = new[] { new FsmGameObject { Value = wolf.gameObject } } }));
+            S("Relive", "", new RPG_ReliveObject { m_Target = new[] { Go(wolf.gameObject) } }));
         Program.Wait(3);
         Assert.True(hero.curHP < hero.maxHP);
     }
@@ -292,7 +256,6 @@ public class ActionTests
     {
         Kit.Play(1);
         Monster dead = Wolf(new Vector3(30, 0, 0)), alive = Wolf(new Vector3(-30, 0, 0));
-        Program.Run(1);
         dead.KillMySelf(true);
         Program.Run(1);
         Assert.True(dead.gameObject.activeSelf);
@@ -337,22 +300,11 @@ public class ActionTests
         Assert.Equal(wolf.maxHP, wolf.curHP);
     }
 
-    const int Recipe = 10410011, JinChuangFang = 10410002, Herb = 10510001, DangGui = 10510011, GanCao = 10510012, FengMi = 10510013, MuTan = 10510014, YaoZha = 10510015, RedDrug = 10310001, Antidote = 10310002;
-
     // The player opens the bag (E), clicks the recipe and picks 使用 in its menu, then closes the bag.
     static void UseFromBag(string name)
     {
         Program.Key("E");
-        Transform list = Kit.UI("MainBagPanel(Clone)/BagView/ItemRect/Content").transform;
-        for (int i = 0; i < list.childCount; i++)
-            if (list.GetChild(i).Find("Button/Name").GetComponent<UnityEngine.UI.Text>().text == name)
-                PointerSim.Click(list.GetChild(i).Find("Button").gameObject);
-        Program.Run(1);
-        Transform menu = Kit.UI("MenuBox(Clone)/Frame").transform;
-        for (int i = 0; i < menu.childCount; i++)
-            if (menu.GetChild(i).Find("Text").GetComponent<UnityEngine.UI.Text>().text == "使用")
-                PointerSim.Click(menu.GetChild(i).gameObject);
-        Program.Run(1);
+        Pick(BagList, name, "使用");
         Program.Click("MainBagPanel/CloseButton");
     }
 
@@ -367,7 +319,7 @@ public class ActionTests
     {
         Player hero = Kit.Play(1);
         Bag bag = Team.Get.bag;
-        Give(JinChuangFang, 1, Herb, 1, DangGui, 1, FengMi, 1);
+        Give(Recipe, 1, Herb, 1, DangGui, 1, FengMi, 1);
         // No fuel: the recipe's own FSM stops there and nothing is consumed.
         UseFromBag("金创药方");
         PlayMakerFSM fsm = GameObject.Find("YaoFangFsm(Clone)").GetComponent<PlayMakerFSM>();
@@ -382,7 +334,7 @@ public class ActionTests
         Assert.Equal(0, bag.ItemCount(Herb) + bag.ItemCount(DangGui) + bag.ItemCount(FengMi));
         // Fuel is needed but not burnt; the recipe is kept.
         Assert.Equal(1, bag.ItemCount(MuTan));
-        Assert.Equal(1, bag.ItemCount(JinChuangFang));
+        Assert.Equal(1, bag.ItemCount(Recipe));
     }
 
     // The pharmacy's pot waits for one group of the recipe's materials.
@@ -396,7 +348,7 @@ public class ActionTests
     {
         Player hero = Kit.Play(1);
         Bag bag = Team.Get.bag;
-        Give(Recipe, 1, DangGui, 2, GanCao, 1, FengMi, 1, MuTan, 1);
+        Give(HuiChunFang, 1, DangGui, 2, GanCao, 1, FengMi, 1, MuTan, 1);
         // The pharmacy level: three plates, and its FSM published as g_ZhiYaoFsm.
         GameObject plates = new GameObject("PanZi");
         for (int i = 0; i < 3; i++)
@@ -413,12 +365,12 @@ public class ActionTests
         PlayMakerFSM pm = Fsm(lu,
             S("Enter", "FINISHED>Idle",
                 new RPG_EventSet { eventID = EventType.Repice },
-                new RPG_CreatePanel { linkObject = new FsmOwnerDefault(), prefab = new FsmGameObject { Value = Resources.Load<GameObject>("Panels/ZhiYaoPanel") }, storeObject = GoVar("v_ZhiYao") },
-                new RPG_CreatePanel { linkObject = new FsmOwnerDefault(), prefab = new FsmGameObject { Value = Resources.Load<GameObject>("Panels/YaoGuanPanel") }, storeObject = GoVar("v_YaoGuan"), initActive = false }),
+                new RPG_CreatePanel { linkObject = new FsmOwnerDefault(), prefab = Go(Resources.Load<GameObject>("Panels/ZhiYaoPanel")), storeObject = GoVar("v_ZhiYao") },
+                new RPG_CreatePanel { linkObject = new FsmOwnerDefault(), prefab = Go(Resources.Load<GameObject>("Panels/YaoGuanPanel")), storeObject = GoVar("v_YaoGuan"), initActive = false }),
             S("Idle", "PLAYER_FORMULA>Check"),
             S("Check", "OK>Remove LACK>Idle", new RPG_FormulaCheck { formula = formula, trueEvent = "OK", falseEvent = "LACK", failObject = ObjVar("v_Lack") }),
             S("Remove", "FINISHED>Stoke", new RPG_FormulaRemove { formula = formula }),
-            S("Stoke", "LAID>Recall", new RPG_FormulaStoke { formula = formula, zhiyaoPanel = GoVar("v_ZhiYao"), panziParent = new FsmGameObject { Value = plates }, interval = 0.5f, trueEvent = "LAID" }),
+            S("Stoke", "LAID>Recall", new RPG_FormulaStoke { formula = formula, zhiyaoPanel = GoVar("v_ZhiYao"), panziParent = Go(plates), interval = 0.5f, trueEvent = "LAID" }),
             S("Recall", "FINISHED>Main", new RPG_FormulaRecall { gameObject = OnVar("g_CurPlayer"), formula = formula, zhiyaoPanel = GoVar("v_ZhiYao"), interval = 0.5f }),
             S("Main", "PLAYER_TAKEMAT>Aux PLAYER_BLAST>Fail", Wait(RPG_FormulaWaitMat.matType.主药)),
             S("Aux", "PLAYER_TAKEMAT>Guide PLAYER_BLAST>Fail", Wait(RPG_FormulaWaitMat.matType.辅药)),
@@ -437,7 +389,7 @@ public class ActionTests
         GameObject zhiyao = pm.FsmVariables.GetFsmGameObject("v_ZhiYao").Value;
         Assert.False(pot.activeSelf);
         // The hero's hand: puts the chosen material into the pot.
-        PlayMakerFSM hand = Fsm("Hand", S("Idle", "PUT>Put"), S("Put", "FINISHED>Idle", new RPG_FormulaJoin { YaoGuanZiPanel = new FsmGameObject { Value = pot }, item = ObjVar("v_Mat") }));
+        PlayMakerFSM hand = Fsm("Hand", S("Idle", "PUT>Put"), S("Put", "FINISHED>Idle", new RPG_FormulaJoin { YaoGuanZiPanel = Go(pot), item = ObjVar("v_Mat") }));
         Action<int> put = id => { hand.FsmVariables.GetFsmObject("v_Mat").Value = ResMgr.QueryItem(id); hand.SendEvent("PUT"); Program.Run(2); };
         Program.Run(1);
 
@@ -471,15 +423,15 @@ public class ActionTests
         put(GanCao);
         put(FengMi);
         Assert.Equal("Idle", pm.ActiveStateName);
-        Assert.Equal("96", zhiyao.transform.Find("Score").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("96", Txt("Score", zhiyao.transform));
         Assert.Equal(2, bag.ItemCount(RedDrug));
         Assert.Equal(1, bag.ItemCount(Antidote));
-        Assert.Equal(96, Team.Get.tupu.QueryScore(Recipe));
+        Assert.Equal(96, Team.Get.tupu.QueryScore(HuiChunFang));
         Assert.Equal(96, pm.FsmVariables.GetFsmFloat("v_Best").Value);
         Assert.Equal(2, pm.FsmVariables.GetFsmFloat("v_DanYao").Value);
 
         // 金创药方 past its main and auxiliary drugs; a wrong guide blasts the pot: the failure product instead.
-        Give(JinChuangFang, 1, Herb, 1, DangGui, 1, FengMi, 1);
+        Give(Recipe, 1, Herb, 1, DangGui, 1, FengMi, 1);
         UseFromBag("金创药方");
         Program.Wait(3.2f);
         Assert.Equal("Main", pm.ActiveStateName);

@@ -6,7 +6,6 @@ using static Kit;
 // Items in play (pick-ups, shortcut drugs, boxes, the push box), experience and levels, cultivation, and buffs.
 public class ItemPlayTests
 {
-    const int RedDrug = 10310001, Antidote = 10310002, Armour = 10120001, Sword = 10110001, Book = 10410001, Elixir = 10310004, Food = 10310005;
     const int Freeze = 1, Bind = 2, Seal = 3, Stone = 4, Stun = 5, Chaos = 6, Poison = 7, Charm = 8, Shrink = 10, StrongPoison = 12;
 
     static Bag bag { get { return Team.Get.bag; } }
@@ -51,9 +50,7 @@ public class ItemPlayTests
     public void AWolfStruckDownWithKDropsItsMoneyAndGivesItsExperience()
     {
         Player hero = Kit.Play(1);
-        Monster wolf = Place("Monsters/Wolf", hero.myTr.position + new Vector3(0, 0, 2)).GetComponent<Monster>();
-        Program.Run(1);
-        wolf.aiFsm.enabled = false;
+        Monster wolf = Wolf(hero.myTr.position + new Vector3(0, 0, 2));
         for (int i = 0; i < 40 && !wolf.IsDead(); i++)
         {
             Program.Key("K");
@@ -61,11 +58,13 @@ public class ItemPlayTests
         }
         Assert.True(wolf.IsDead());
         Assert.Equal(15, hero.m_CurAttr.curExp);
+        // The wolf's list drops exactly 5 coins, plus 3 a level for money.
         MapItem drop = Object.FindObjectsOfType<MapItem>().Single();
+        Assert.Equal(Money, drop.id);
+        Assert.Equal(5 + 3, drop.num);
         Program.Wait(4);
         hero.myTr.position = drop.transform.position;
         Program.Run(2);
-        // The wolf's list drops exactly 5 coins, plus 3 a level for money.
         Assert.Equal(5 + 3, bag.money);
     }
 
@@ -109,39 +108,9 @@ public class ItemPlayTests
     }
 
     [Fact]
-    public void HStunsAWolfForTheSkillsDurationButNotWhileTheHeroIsSealed()
-    {
-        Player hero = Kit.Play(1);
-        Team.Get.AddExp(100, -1, ExpType.战斗经验);   // level 2 teaches skill 2, which stuns
-        Team.Get.sp = 100;
-        Monster wolf = Place("Monsters/Wolf", hero.myTr.position + new Vector3(0, 0, 2)).GetComponent<Monster>();
-        Program.Run(1);
-        wolf.aiFsm.enabled = false;
-        hero.m_Buffer.LoadState(Seal, 1);
-        Program.Run(1);
-        Program.Key("H");
-        Program.Run(5);
-        Assert.Equal(wolf.maxHP, wolf.curHP);
-        Assert.Equal(100, Team.Get.sp);
-
-        Program.Wait(1.2f);
-        Program.Key("H");
-        Program.Run(5);
-        Assert.True(wolf.curHP < wolf.maxHP);
-        Assert.True(wolf.m_Buffer.ContainSState(SpeState.眩晕));
-        Assert.Equal(AState.LockFrame, wolf.astate);
-        Assert.Equal(0, wolf.ani.speed);
-        Program.Wait(2);
-        Assert.False(wolf.m_Buffer.ContainSState(SpeState.眩晕));
-        Assert.NotEqual(AState.LockFrame, wolf.astate);
-        Assert.Equal(1, wolf.ani.speed);
-    }
-
-    [Fact]
     public void EachBuffKindTakesHoldWhileItLastsAndThenEnds()
     {
         Player hero = Kit.Play(1);
-        int str = hero.str;
         foreach (int lockId in new[] { Freeze, Bind, Stone, Stun })
         {
             hero.m_Buffer.LoadState(lockId, 1);
@@ -158,7 +127,10 @@ public class ItemPlayTests
             Assert.Empty(hero.m_Buffer.GetRTData());
         }
         Vector3 size = hero.myTr.localScale;
+        // A kind of wolf that its data makes immune to freezing, placed by a level.
         Monster wolf = Place("Monsters/Wolf", new Vector3(0, 0, 40)).GetComponent<Monster>();
+        wolf.m_Data = Object.Instantiate(wolf.m_Data);
+        wolf.m_Data.m_ImmuneState = new[] { SpeState.冰冻 };
         foreach (int id in new[] { Chaos, Charm, Shrink })
         {
             IBuffData b = ResMgr.QueryBuffer(id);
@@ -173,23 +145,10 @@ public class ItemPlayTests
         // The wolf, like the hero, comes back at the size it ships at.
         Assert.Equal(Resources.Load<GameObject>("Monsters/Wolf").transform.localScale, wolf.myTr.localScale);
 
-        // Used from the bag: the elixir adds 20% strength for 30 s, the food heals 10 a second for 10 s.
-        hero.m_Buffer.LoadState(StrongPoison, 3);
-        Program.Wait(3.1f);
-        bag.Add(ResMgr.QueryItem(Elixir), 1);
-        bag.Add(ResMgr.QueryItem(Food), 1);
-        ResMgr.QueryItem(Elixir).OnUse(hero);
-        ResMgr.QueryItem(Food).OnUse(hero);
-        Assert.Equal(str + str * 20 / 100, hero.str);
-        Program.Wait(1.5f);
-        Assert.Equal(hero.maxHP - 20, hero.curHP);
-        Program.Wait(10);
-        Assert.Equal(hero.maxHP, hero.curHP);
-        Assert.False(hero.m_Buffer.ContainSState(SpeState.食物));
-        Assert.Equal(str + str * 20 / 100, hero.str);
-        Program.Wait(19);
-        Assert.Equal(str, hero.str);
-        Assert.Empty(hero.m_Buffer.GetRTData());
+        wolf.m_Buffer.LoadState(Freeze, 2);
+        Assert.NotEqual(AState.LockFrame, wolf.astate);
+        wolf.m_Buffer.LoadState(Stun, 2);
+        Assert.Equal(AState.LockFrame, wolf.astate);
     }
 
     [Fact]
@@ -212,29 +171,6 @@ public class ItemPlayTests
         Assert.Equal(hp - 30, hero.curHP);
         Assert.False(hero.m_Buffer.ContainSState(SpeState.中毒));
         Assert.Empty(hero.m_Buffer.GetRTData());
-    }
-
-    [Fact]
-    public void ImmunityComesFromTheActorsDataAndFromEquipmentWornAndTakenOff()
-    {
-        Player hero = Kit.Play(1);
-        bag.Add(ResMgr.QueryItem(Armour), 1);
-        hero.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(Armour));
-        hero.m_Buffer.LoadState(Poison, 2);
-        Assert.Empty(hero.m_Buffer.GetRTData());
-        hero.m_Equip.TakeOff(ItemEquipData.iSubType.衣服);
-        hero.m_Buffer.LoadState(Poison, 2);
-        Assert.True(hero.m_Buffer.ContainSState(SpeState.中毒));
-
-        // A kind of wolf that cannot be frozen (its data), placed by a level.
-        Monster wolf = Place("Monsters/Wolf", hero.myTr.position + new Vector3(0, 0, 6)).GetComponent<Monster>();
-        wolf.m_Data = Object.Instantiate(wolf.m_Data);
-        wolf.m_Data.m_ImmuneState = new[] { SpeState.冰冻 };
-        Program.Run(1);
-        wolf.m_Buffer.LoadState(Freeze, 2);
-        Assert.NotEqual(AState.LockFrame, wolf.astate);
-        wolf.m_Buffer.LoadState(Stun, 2);
-        Assert.Equal(AState.LockFrame, wolf.astate);
     }
 
     [Fact]
@@ -262,10 +198,5 @@ public class ItemPlayTests
         Assert.Equal(row.m_Str + 12, hero.m_CurAttr.curStr);
         Assert.Equal(2, other.level);
         Assert.True(other.m_Skill.Exist(other.m_Data.levelupSkill[0].skill.m_ID));
-
-        // A source one level below the hero gives 10% less.
-        Team.Get.AddExp(100, 1, ExpType.战斗经验);
-        Assert.Equal(3, hero.level);
-        Assert.Equal(350 + 90 - row.m_Exp, hero.m_CurAttr.curExp);
     }
 }

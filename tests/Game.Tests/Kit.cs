@@ -4,6 +4,8 @@ using System.IO;
 using System.Reflection;
 using HutongGames.PlayMaker;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine and the game keep their state in statics: tests run one at a time.
@@ -11,6 +13,11 @@ using Xunit;
 
 public static class Kit
 {
+    public const int Money = 10210000, Sword = 10110001, Armour = 10120001, Fabao = 10130001, RedDrug = 10310001, Antidote = 10310002,
+        Wine = 10310003, Elixir = 10310004, Food = 10310005, XianDan = 10310006, Book = 10410001, Recipe = 10410002, Jade = 10410003,
+        HuiChunFang = 10410011, Herb = 10510001, DangGui = 10510011, GanCao = 10510012, FengMi = 10510013, MuTan = 10510014, YaoZha = 10510015;
+    public const string BagList = "MainBagPanel(Clone)/BagView/ItemRect/Content";
+
     // A fresh run started as the host starts it: the engine emptied, a new save folder, scene "Login".
     public static void Boot()
     {
@@ -52,7 +59,7 @@ public static class Kit
         {
             vars[i] = new FsmGameObject { Name = "v_hero" + i };
             states.Add(S("Join" + i, "FINISHED>" + (i + 1 < heroIds.Length ? "Join" + (i + 1) : "Control"),
-                new HutongGames.PlayMaker.Actions.RPG_CreateObj { gameObject = new FsmGameObject { Value = ResMgr.QueryPlayerShow(heroIds[i]) },
+                new HutongGames.PlayMaker.Actions.RPG_CreateObj { gameObject = Go(ResMgr.QueryPlayerShow(heroIds[i])),
                     storeObject = new FsmGameObject { Name = vars[i].Name }, position = new FsmVector3 { Value = new Vector3(2 * i, 0, 0) } },
                 new HutongGames.PlayMaker.Actions.RPG_PlayerJoin { gameObject = new FsmGameObject { Name = vars[i].Name },
                     storeObject = new FsmGameObject { Name = vars[i].Name } }));
@@ -83,7 +90,15 @@ public static class Kit
     }
 
     public static PlayMakerFSM Fsm(string name, params FsmState[] states) { return Fsm(new GameObject(name), states); }
-    public static FsmOwnerDefault On(GameObject go) { return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject { Value = go } }; }
+
+    // A level's FSM: one state running the actions, then "Done" on FINISHED or on the event doneOn.
+    public static PlayMakerFSM Level(string doneOn, params FsmStateAction[] actions)
+    {
+        return Fsm("Level", S("Run", "FINISHED>Done " + doneOn + ">Done", actions), S("Done", ""));
+    }
+
+    public static FsmGameObject Go(GameObject go) { return new FsmGameObject { Value = go }; }
+    public static FsmOwnerDefault On(GameObject go) { return new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = Go(go) }; }
 
     // A prefab placed in the scene as a level places it.
     public static GameObject Place(string prefab, Vector3 pos)
@@ -92,6 +107,46 @@ public static class Kit
         go.transform.position = pos;
         return go;
     }
+
+    // A level places a monster or an NPC and sets its patrol centre, as a scene instance would.
+    public static T Spawn<T>(string prefab, Vector3 pos) where T : Actor
+    {
+        GameObject go = Place(prefab, pos);
+        go.GetComponent<PlayMakerFSM>().FsmVariables.GetFsmVector3("v_SpawnPos").Value = pos;
+        return go.GetComponent<T>();
+    }
+
+    // A level-1 wolf (str 12, def 7, 120 HP) facing the hero, with its AI off (it starts far away so
+    // that its first frame does not attack).
+    public static Monster Wolf(Vector3 pos)
+    {
+        Monster m = Spawn<Monster>("Monsters/Wolf", pos);
+        m.transform.position += Vector3.forward * 100;
+        Program.Run(1);
+        m.aiFsm.enabled = false;
+        m.transform.position = pos;
+        m.FaceTo(ResMgr.curCtrlPlayer.transform.position);
+        return m;
+    }
+
+    // A click on the row of the list that shows the name, then on the entry of the menu it opens.
+    public static void Pick(string list, string name, string entry)
+    {
+        PointerSim.Click(Row(UI(list).transform, "Button/Name", name).Find("Button").gameObject);
+        Program.Run(1);
+        PointerSim.Click(Row(UI("MenuBox(Clone)/Frame").transform, "Text", entry).gameObject);
+        Program.Run(1);
+    }
+
+    static Transform Row(Transform list, string label, string text)
+    {
+        for (int i = 0; i < list.childCount; i++)
+            if (Txt(label, list.GetChild(i)) == text) return list.GetChild(i);
+        throw new ArgumentException(text);
+    }
+
+    // The text at the path under root, or under UIRoot.
+    public static string Txt(string path, Component root = null) { return (root ? root.transform : ResMgr.UIRoot).Find(path).GetComponent<Text>().text; }
 
     public static GameObject UI(string path)
     {

@@ -4,36 +4,21 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Kit;
 
 // The main menu (status, bag, equipment, skills, team, system) as a player clicks it, and the rules under it.
 public class MenuTests
 {
-    const int Money = 10210000, Sword = 10110001, Armour = 10120001, Fabao = 10130001, RedDrug = 10310001, Antidote = 10310002,
-        Wine = 10310003, Elixir = 10310004, Food = 10310005, XianDan = 10310006, Book = 10410001, Recipe = 10410002, Jade = 10410003, Herb = 10510001;
-    const string BagList = "MainBagPanel(Clone)/BagView/ItemRect/Content", EquipList = "MainEquipPanel(Clone)/BagView/ItemRect/Content",
-        SkillList = "MainSkillPanel(Clone)/SkillListView/SkillRect/Content";
+    const string EquipList = "MainEquipPanel(Clone)/BagView/ItemRect/Content", SkillList = "MainSkillPanel(Clone)/SkillListView/SkillRect/Content";
 
     static Bag Bag { get { return Team.Get.bag; } }
     static Player Hero(int id) { return Team.Get.QueryAllPlayer().Find(x => x.data.ID == id); }
-    static string Txt(string path) { return Kit.UI(path).GetComponent<Text>().text; }
     static string Snap(object o) { return string.Join(",", o.GetType().GetFields().Select(f => f.GetValue(o))); }
 
     static List<string> Rows(string list)
     {
         Transform c = Kit.UI(list).transform;
-        return Enumerable.Range(0, c.childCount).Select(i => c.GetChild(i).Find("Button/Name").GetComponent<Text>().text).ToList();
-    }
-
-    // A click on the row that shows the name, then on the entry of the menu it opens.
-    static void Pick(string list, string name, string entry)
-    {
-        Transform c = Kit.UI(list).transform;
-        Transform row = Enumerable.Range(0, c.childCount).Select(i => c.GetChild(i)).First(t => t.Find("Button/Name").GetComponent<Text>().text == name);
-        PointerSim.Click(row.Find("Button").gameObject);
-        Program.Run(1);
-        Transform frame = Kit.UI("MenuBox(Clone)/Frame").transform;
-        PointerSim.Click(Enumerable.Range(0, frame.childCount).Select(i => frame.GetChild(i)).First(t => t.Find("Text").GetComponent<Text>().text == entry).gameObject);
-        Program.Run(1);
+        return Enumerable.Range(0, c.childCount).Select(i => Txt("Button/Name", c.GetChild(i))).ToList();
     }
 
     [Fact]
@@ -74,8 +59,8 @@ public class MenuTests
         Assert.Equal("5000", Txt("MainBagPanel(Clone)/Money/Text"));
         Assert.Equal(13, Rows(BagList).Count);
         Transform first = Kit.UI(BagList).transform.GetChild(0);
-        Assert.Equal("青锋剑", first.Find("Button/Name").GetComponent<Text>().text);
-        Assert.Equal("2", first.Find("Button/Num").GetComponent<Text>().text);
+        Assert.Equal("青锋剑", Txt("Button/Name", first));
+        Assert.Equal("2", Txt("Button/Num", first));
         Assert.Equal(ResMgr.QueryItem(Sword).Icon, first.Find("Button/Icon").GetComponent<Image>().sprite);
         Assert.Contains("武术+12", Txt("MainBagPanel(Clone)/ItemAttrView/Text"));
         string[][] pages = {
@@ -108,7 +93,7 @@ public class MenuTests
         Pick(BagList, "金创药", "使用");
         Assert.Equal(hp + 50, you.m_CurAttr.curHp);
         Assert.Equal(2, Bag.ItemCount(RedDrug));
-        Assert.Equal("2", Kit.UI(BagList).transform.GetChild(0).Find("Button/Num").GetComponent<Text>().text);
+        Assert.Equal("2", Txt("Button/Num", Kit.UI(BagList).transform.GetChild(0)));
         Pick(BagList, "金创药", "放入快捷栏");
         Pick(BagList, "解毒丹", "放入快捷栏");
         Assert.Equal(ResMgr.QueryItem(RedDrug), you.drugCut);
@@ -195,8 +180,8 @@ public class MenuTests
         Program.Key("Escape");
         Program.Click("MainStatusPanel/PageBts/Page4");
         Transform quests = Kit.UI("MainTeamPanel(Clone)/TeamQuest/StrRect").transform;
-        Assert.Equal("寻妹", quests.Find("Item (0)/Title").GetComponent<Text>().text);
-        Assert.Equal(QuestTypeTip.tip(QuestType.支线) + "：\n\u3000\u3000替药铺采三株止血草。", quests.Find("Item (1)/Tip").GetComponent<Text>().text);
+        Assert.Equal("寻妹", Txt("Item (0)/Title", quests));
+        Assert.Equal(QuestTypeTip.tip(QuestType.支线) + "：\n\u3000\u3000替药铺采三株止血草。", Txt("Item (1)/Tip", quests));
         Assert.False(quests.Find("Invalid").gameObject.activeSelf);
         Assert.False(quests.Find("ItemTemplate").gameObject.activeSelf);
 
@@ -209,7 +194,7 @@ public class MenuTests
         Program.Click("MainTeamPanel/PageBts/Page2");
         Transform bio = Kit.UI("MainTeamPanel(Clone)/Biography/StrRect").transform;
         Assert.Equal(new[] { Hero(1).data.biography, Hero(2).data.biography }.OrderBy(x => x),
-            new[] { "Item (0)", "Item (1)" }.Select(n => bio.Find(n + "/Title").GetComponent<Text>().text).OrderBy(x => x));
+            new[] { "Item (0)", "Item (1)" }.Select(n => Txt(n + "/Title", bio)).OrderBy(x => x));
         Assert.StartsWith("李朔", Hero(1).data.biography);
     }
 

@@ -5,18 +5,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Kit;
 
 public class OverlayTests
 {
-    // A level's FSM: one state running the actions, then "Done" on FINISHED or on the event doneOn.
-    static PlayMakerFSM Level(string doneOn, params FsmStateAction[] actions)
-    {
-        return Kit.Fsm("Level", Kit.S("Run", "FINISHED>Done " + doneOn + ">Done", actions), Kit.S("Done", ""));
-    }
-
-    static FsmGameObject Go(GameObject go) { return new FsmGameObject { Value = go }; }
     static GameObject Prefab(string name) { return Resources.Load<GameObject>("Panels/" + name); }
-    static string Text(GameObject root, string path) { return root.transform.Find(path).GetComponent<Text>().text; }
     static bool Active(GameObject root, string path) { return root.transform.Find(path).gameObject.activeSelf; }
 
     [Fact]
@@ -25,7 +18,7 @@ public class OverlayTests
         Kit.ToLogin();
         Time.timeScale = 0;
         UIF_Tip tip = ResMgr.ShowCenterTip("获得『铜钱』x5", 2f);
-        Assert.Equal("获得『铜钱』x5", Text(tip.gameObject, "Text"));
+        Assert.Equal("获得『铜钱』x5", Txt("Text", tip));
         Assert.True(Active(tip.gameObject, "BGImage") && !tip.GetComponent<Image>().enabled);
         Program.Wait(2.3f);
         Assert.True(tip);
@@ -36,9 +29,9 @@ public class OverlayTests
         UIF_Tip roll = ResMgr.RollCenterTip("第一章　风起", 1f, 0f, false, true);
         Program.Wait(0.5f);
         Assert.True(!Active(roll.gameObject, "BGImage") && roll.GetComponent<Image>().enabled);
-        Assert.NotEqual("第一章　风起", Text(roll.gameObject, "Text"));
+        Assert.NotEqual("第一章　风起", Txt("Text", roll));
         Program.Wait(1f);
-        Assert.Equal("第一章　风起", Text(roll.gameObject, "Text"));
+        Assert.Equal("第一章　风起", Txt("Text", roll));
         Program.Wait(5f);
         Assert.True(roll);
     }
@@ -49,7 +42,7 @@ public class OverlayTests
         Kit.ToLogin();
         Singleton<Team>.Get.bag.Insert(10210000, 30, Bag.Resean.拾取);
         GameObject tip = Kit.UI("RollTip(Clone)");
-        Assert.Equal("铜钱x30", Text(tip, "Name"));
+        Assert.Equal("铜钱x30", Txt("Name", tip.transform));
         Program.Wait(0.3f);
         Assert.True(tip);
         Program.Wait(0.7f);
@@ -63,12 +56,12 @@ public class OverlayTests
         Singleton<Team>.Get.ModifyTeamAttr(Team.TeamAttrType.仁慈, 2);
         GameObject up = Kit.UI("AttrRollTip(Clone)");
         Assert.True(Active(up, "Increase") && !Active(up, "Decrease"));
-        Assert.Equal("善良<size=24>+2</size>", Text(up, "Increase"));
+        Assert.Equal("善良<size=24>+2</size>", Txt("Increase", up.transform));
         up.name = "Seen";
         Singleton<Team>.Get.ModifyTeamAttr(Team.TeamAttrType.勇气, -1);
         GameObject down = Kit.UI("AttrRollTip(Clone)");
         Assert.True(Active(down, "Decrease"));
-        Assert.Equal("勇气<size=24>-1</size>", Text(down, "Decrease"));
+        Assert.Equal("勇气<size=24>-1</size>", Txt("Decrease", down.transform));
         Program.Wait(2.1f);
         Assert.False(up || down);
     }
@@ -106,7 +99,7 @@ public class OverlayTests
         combo.Attack();
         combo.Attack();
         GameObject panel = Kit.UI("ComboPanel(Clone)");
-        Assert.Equal("3", Text(panel, "Num"));
+        Assert.Equal("3", Txt("Num", panel.transform));
         Program.Wait(1f);
         combo.Attack();
         Program.Wait(1f);
@@ -117,7 +110,7 @@ public class OverlayTests
         combo.Attack();
         combo.Attack();
         Assert.True(panel.activeSelf);
-        Assert.Equal("2", Text(panel, "Num"));
+        Assert.Equal("2", Txt("Num", panel.transform));
         Assert.Equal(4, Singleton<Team>.Get.m_MaxCombo);
     }
 
@@ -157,12 +150,12 @@ public class OverlayTests
         Program.Run(3);
         GameObject p = talk.gameObject;
         Assert.True(Active(p, "Head") && !Active(p, "NoHead"));
-        Assert.Equal("李朔", Text(p, "Head/Name"));
+        Assert.Equal("李朔", Txt("Head/Name", p.transform));
         Assert.Equal(180f, p.transform.Find("Head/Head").localEulerAngles.y, 1);
         TextEffectBase te = p.transform.Find("Head/Info").GetComponent<TextEffectBase>();
         Assert.True(te.isPlaying);
         Program.Key("K");
-        Assert.Equal("此地不宜久留，快走！", Text(p, "Head/Info"));
+        Assert.Equal("此地不宜久留，快走！", Txt("Head/Info", p.transform));
         Assert.Equal(0, said);
         Assert.False(Active(p, "Head/Info/KeyIcon"));
         Program.Wait(0.7f);
@@ -175,8 +168,8 @@ public class OverlayTests
         other.Show("幽光", "嗯。", null, false, () => said += 10, 0.1f, false);
         Program.Wait(0.3f);
         Assert.True(Active(other.gameObject, "NoHead") && !Active(other.gameObject, "Head"));
-        Assert.Equal("幽光", Text(other.gameObject, "NoHead/Name"));
-        Assert.Equal("嗯。", Text(other.gameObject, "NoHead/Info"));
+        Assert.Equal("幽光", Txt("NoHead/Name", other));
+        Assert.Equal("嗯。", Txt("NoHead/Info", other));
         Input.SetMouseButton(0, true);
         Program.Run(1);
         Input.SetMouseButton(0, false);
@@ -194,14 +187,14 @@ public class OverlayTests
         Program.Run(1);
         string ran = "";
         msg.Value.GetComponent<UIF_MessageBox>().ShowMessage("确定要离开吗？", MB_Style.MB_OKCancel, () => ran += "ok;");
-        Assert.Equal("确定要离开吗？", Text(msg.Value, "Info"));
-        Assert.Equal("确定", Text(msg.Value, "OK/Text"));
+        Assert.Equal("确定要离开吗？", Txt("Info", msg.Value.transform));
+        Assert.Equal("确定", Txt("OK/Text", msg.Value.transform));
         Program.Click("MessageBox/OK");
         Assert.Equal("ok;", ran);
         Assert.False(msg.Value);
 
         confirm.Value.GetComponent<UIF_ConfirmBox>().Show("买", "算了", () => ran += "buy;", () => ran += "no;");
-        Assert.Equal("算了", Text(confirm.Value, "Cancel/Text"));
+        Assert.Equal("算了", Txt("Cancel/Text", confirm.Value.transform));
         Program.Click("ConfirmBox/FrmButton");
         Assert.Equal("ok;no;", ran);
         Assert.False(confirm.Value);
@@ -215,7 +208,7 @@ public class OverlayTests
         ResMgr.MenuBox(new[] { "取消" }, new System.Action[] { null });
         GameObject menu = ResMgr.escStack.Peek();
         FsmGameObject store = new FsmGameObject();
-        PlayMakerFSM level = Level("PLAYER_SKIP", new RPG_CreatePanel { prefab = Go(Prefab("SkipPanel")), storeObject = store }, new Wait());
+        PlayMakerFSM level = Level("PLAYER_SKIP", new RPG_CreatePanel { prefab = Go(Prefab("SkipPanel")), storeObject = store }, new Wait { time = 60 });
         Program.Run(2);
         Assert.Equal("Run", level.ActiveStateName);
         Assert.Same(store.Value, Kit.UI("SkipPanel(Clone)"));
@@ -225,14 +218,11 @@ public class OverlayTests
         Assert.Equal(new[] { menu }, ResMgr.escStack);
         UnityEngine.Object.Destroy(store.Value);
 
-        PlayMakerFSM again = Level("PLAYER_SKIP", new RPG_CreatePanel { prefab = Go(Prefab("SkipPanel")) }, new Wait());
+        PlayMakerFSM again = Level("PLAYER_SKIP", new RPG_CreatePanel { prefab = Go(Prefab("SkipPanel")) }, new Wait { time = 60 });
         Program.Run(2);
         Program.Click("SkipPanel/SkipBtn");
         Assert.Equal("Done", again.ActiveStateName);
     }
-
-    // An action that never finishes: keeps a state open as a level waiting for an event.
-    class Wait : FsmStateAction { }
 
     [Fact]
     public void CurtainActionsCoverAndUncoverTheSceneAndWaitForTheFade()
@@ -289,13 +279,13 @@ public class OverlayTests
         Program.Run(1);
         Assert.Equal("Done", level.ActiveStateName);
         GameObject person = Kit.UI("PersonPoem(Clone)");
-        Assert.Equal("沐风", Text(person, "Name"));
+        Assert.Equal("沐风", Txt("Name", person.transform));
         Program.Wait(0.5f);
-        Assert.Equal("", Text(person, "Content"));
+        Assert.Equal("", Txt("Content", person.transform));
         Program.Wait(1.2f);
-        Assert.NotEqual("十步杀一人", Text(person, "Content"));
+        Assert.NotEqual("十步杀一人", Txt("Content", person.transform));
         Program.Wait(1f);
-        Assert.Equal("十步杀一人", Text(person, "Content"));
+        Assert.Equal("十步杀一人", Txt("Content", person.transform));
         // 0.6 s in, 2 s held, 0.6 s out.
         Program.Wait(0.3f);
         Assert.True(person);
@@ -304,9 +294,9 @@ public class OverlayTests
 
         ResMgr.ScenePoem("洛阳", "洛阳城东桃李花", 1.5f);
         GameObject scene = Kit.UI("ScenePoem(Clone)");
-        Assert.Equal("洛阳", Text(scene, "Name"));
+        Assert.Equal("洛阳", Txt("Name", scene.transform));
         Program.Wait(2f);
-        Assert.Equal("洛阳城东桃李花", Text(scene, "Content"));
+        Assert.Equal("洛阳城东桃李花", Txt("Content", scene.transform));
         // 0.6 s in, 1.5 s held, 2 s out.
         Program.Wait(1.8f);
         Assert.True(scene);
@@ -401,7 +391,7 @@ public class OverlayTests
         PlayMakerFSM level = Level(null, new RPG_FinalPanel());
         Program.Run(1);
         Assert.Equal("Done", level.ActiveStateName);
-        Assert.Equal("全剧终", Text(Kit.UI("FinalPanel(Clone)"), "Text"));
+        Assert.Equal("全剧终", Txt("FinalPanel(Clone)/Text"));
         // A key goes back to the login screen, with no HUD over it and no hero to steer.
         Program.Wait(2.5f);
         Program.Key("Space");
@@ -437,8 +427,6 @@ public class OverlayTests
         Assert.Same(ResMgr.UICam.gameObject, ui.Value);
     }
 
-    static string Row(Transform frame, int i) { return frame.GetChild(i).Find("Text").GetComponent<Text>().text; }
-
     [Fact]
     public void MenuBoxListsTheLabelsAtTheMouseAClickRunsThatActionAndEscTheLast()
     {
@@ -450,7 +438,7 @@ public class OverlayTests
         Transform frame = box.transform.Find("Frame");
         Assert.Equal(new Vector3(100, 100, 0), box.transform.localPosition);
         Assert.Equal(3, frame.childCount);
-        Assert.Equal("取消", Row(frame, 2));
+        Assert.Equal("取消", Txt("Text", frame.GetChild(2)));
         Assert.Same(box, ResMgr.escStack.Peek());
         PointerSim.Click(frame.GetChild(1).gameObject);
         Program.Run(1);
@@ -495,21 +483,21 @@ public class OverlayTests
         hero.m_CurAttr.curHp = hero.m_CurAttr.maxHp / 2;
         Program.Run(1);
         Assert.True(role.activeSelf);
-        Assert.Equal("李朔", Text(role, "Name"));
-        Assert.Equal(hero.m_CurAttr.level.ToString(), Text(role, "Level"));
+        Assert.Equal("李朔", Txt("Name", role.transform));
+        Assert.Equal(hero.m_CurAttr.level.ToString(), Txt("Level", role.transform));
         Assert.Same(hero.data.headImage, role.transform.Find("Mask/HeadImg").GetComponent<Image>().sprite);
         Assert.Equal(0.5f, role.transform.Find("HpBar").GetComponent<Slider>().value, 1);
-        Assert.EndsWith(hero.m_CurAttr.curHp + "/" + hero.m_CurAttr.maxHp, Text(role, "HpBar/Text"));
+        Assert.EndsWith(hero.m_CurAttr.curHp + "/" + hero.m_CurAttr.maxHp, Txt("HpBar/Text", role.transform));
         Assert.Equal(0.4f, role.transform.Find("SpBar").GetComponent<Slider>().value, 3);
         Assert.Equal(0.25f, role.transform.Find("XpBar/Slider").GetComponent<Image>().fillAmount, 3);
         Program.Key("M");
         Program.Run(1);
-        Assert.Equal("幽光", Text(role, "Name"));
+        Assert.Equal("幽光", Txt("Name", role.transform));
         Assert.Same(ResMgr.curCtrlPlayer.data.headImage, role.transform.Find("Mask/HeadImg").GetComponent<Image>().sprite);
     }
 
     [Fact]
-    public void SkillBarShowsOpenedButtonsGreyedWhenSealedOrShortAndTheFabaoCooldown()
+    public void SkillBarShowsOpenedButtonsGreyedWhenSealedOrShort()
     {
         Player hero = Kit.Play(1);
         GameObject bar = Kit.UI("SkillPanel(Clone)");
@@ -530,24 +518,6 @@ public class OverlayTests
         hero.m_Buffer.AddSState(SpeState.封印);
         Program.Run(1);
         Assert.False(skill1.interactable);
-        hero.m_Buffer.RemoveSState(SpeState.封印);
-
-        hero.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(10130001));
-        hero.m_Equip.AddDevelop(150);
-        Assert.True(Active(bar, "FaBaoSkill"));
-        Button fabao = bar.transform.Find("FaBaoSkill/CDButton").GetComponent<Button>();
-        Image cd = fabao.transform.Find("CD").GetComponent<Image>();
-        // A fabao put on starts cooling, so it is first ready after its 5 s.
-        Program.Wait(1f);
-        Assert.False(fabao.interactable);
-        Program.Wait(4.1f);
-        Assert.True(fabao.interactable);
-        Program.Key("U");
-        Program.Wait(1f);
-        Assert.False(fabao.interactable);
-        Assert.InRange(cd.fillAmount, 0.7f, 0.85f);
-        Program.Wait(4.2f);
-        Assert.True(fabao.interactable);
     }
 
     [Fact]
@@ -582,7 +552,7 @@ public class OverlayTests
         Sprite icon = new Sprite();
         UIF_XPSkill xp = ResMgr.UI_XPSkill;
         xp.ShowText(eyes, icon, "天雷破", 1f);
-        Assert.Equal("天雷破", Text(xp.gameObject, "Name"));
+        Assert.Equal("天雷破", Txt("Name", xp));
         Assert.Same(icon, xp.transform.Find("Icon").GetComponent<Image>().sprite);
         Assert.Same(eyes, xp.GetComponentInChildren<ReplaceTexture>().GetComponent<Renderer>().material.mainTexture);
         Program.Wait(1.3f);

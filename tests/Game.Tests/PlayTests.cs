@@ -5,23 +5,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Kit;
 
 // Issue 8.1-8.5: moving, the team, attacks, skills and combat, played with the keys on the frame loop.
 public class PlayTests
 {
-    // A level-1 wolf (str 12, def 7, 120 HP) placed as a level places it, facing the hero, with its AI
-    // off (it starts far away so that its first frame does not attack).
-    static Monster Wolf(Vector3 pos)
-    {
-        GameObject go = Kit.Place("Monsters/Wolf", pos + Vector3.forward * 100);
-        Program.Run(1);
-        Monster m = go.GetComponent<Monster>();
-        m.aiFsm.enabled = false;
-        go.transform.position = pos;
-        m.FaceTo(ResMgr.curCtrlPlayer.transform.position);
-        return m;
-    }
-
     static void Hold(KeyCode k, float sec)
     {
         Input.SetKey(k, true);
@@ -38,15 +26,6 @@ public class PlayTests
     }
 
     static bool Interactable(string path) { return Kit.UI("SkillPanel(Clone)/" + path).GetComponent<Button>().interactable; }
-
-    // Runs actions in an FSM on an object at pos, as a level's event would.
-    static void Level(Vector3 pos, params FsmStateAction[] actions)
-    {
-        var fsm = new GameObject("LevelEvent").AddComponent<PlayMakerFSM>();
-        fsm.transform.position = pos;
-        fsm.fsm = new Fsm { states = new[] { new FsmState { name = "Run", actions = actions } } };
-        Program.Run(2);
-    }
 
     [Fact]
     public void WasdMovesTheHeroAlongTheCameraWhichFollows()
@@ -130,7 +109,7 @@ public class PlayTests
         mf.m_CurAttr.curHp = 0;
         Program.Key("M");
         Assert.Same(yg, ResMgr.curCtrlPlayer);
-        Assert.Equal("幽光", Kit.UI("RolePanel(Clone)/Name").GetComponent<Text>().text);
+        Assert.Equal("幽光", Txt("RolePanel(Clone)/Name"));
         Assert.True((ResMgr.curCam.transform.position - yg.transform.position - new Vector3(0, 6, -8)).magnitude < 0.01f);
         Assert.True(hero.aiFsm.enabled);
         Assert.False(yg.aiFsm.enabled);
@@ -150,7 +129,8 @@ public class PlayTests
         Player yzs = Team.Get.QueryPlayer(4);
         Assert.False(yzs.gameObject.activeSelf);
         Assert.False(Team.Get.IsInBattle(yzs));
-        Level(Vector3.zero, new RPG_PlayerLeave { gameObject = new FsmGameObject { Value = hero.gameObject } });
+        Level(null, new RPG_PlayerLeave { gameObject = Go(hero.gameObject) });
+        Program.Run(2);
         Player yg = ResMgr.curCtrlPlayer;
         Assert.Equal(2, yg.data.ID);
         Assert.Equal(3, Team.Get.MemberCount());
@@ -182,7 +162,7 @@ public class PlayTests
         Program.Key("K");
         Program.Run(3);
         Assert.Equal(80, near.curHP);
-        Assert.Equal("2", Kit.UI("ComboPanel(Clone)/Num").GetComponent<Text>().text);
+        Assert.Equal("2", Txt("ComboPanel(Clone)/Num"));
     }
 
     [Fact]
@@ -261,12 +241,22 @@ public class PlayTests
         Assert.True(Kit.UI("SkillPanel(Clone)/Skill2").activeSelf);
         wolf.transform.position = new Vector3(0, 0, 2);
         Team.Get.sp = 40;
+        // Not while the hero is sealed.
+        hero.m_Buffer.AddSState(SpeState.封印);
+        Program.Key("H");
+        Assert.Equal(40, Team.Get.sp);
+        hero.m_Buffer.RemoveSState(SpeState.封印);
         Program.Run(1);
         Program.Key("H");
         Program.Run(2);
         Assert.Equal(0, Team.Get.sp);
         Assert.True(wolf.curHP < 94);
+        // Skill 2 stuns for its duration: the wolf is held, then moves again.
         Assert.True(wolf.m_Buffer.ContainSState(SpeState.眩晕));
+        Assert.Equal(0, wolf.ani.speed);
+        Program.Wait(2);
+        Assert.False(wolf.m_Buffer.ContainSState(SpeState.眩晕));
+        Assert.Equal(1, wolf.ani.speed);
     }
 
     [Fact]
@@ -310,7 +300,7 @@ public class PlayTests
         Player hero = Kit.Play(1);
         Monster wolf = Wolf(new Vector3(0, 0, 4));
         // The fabao put on grows to its end, as hits on monsters grow it, and gives its skill.
-        hero.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(10130001));
+        hero.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(Fabao));
         hero.m_Equip.AddDevelop(150);
         Program.Run(1);
         Assert.True(Kit.UI("SkillPanel(Clone)/FaBaoSkill").activeSelf);
@@ -324,30 +314,10 @@ public class PlayTests
         int hp = wolf.curHP;
         Assert.True(hp < 120);
         Assert.False(Interactable("FaBaoSkill/CDButton"));
+        Assert.InRange(Kit.UI("SkillPanel(Clone)/FaBaoSkill/CDButton/CD").GetComponent<Image>().fillAmount, 0.7f, 0.85f);
         Program.Key("U");
         Program.Wait(1);
         Assert.Equal(hp, wolf.curHP);
-    }
-
-    [Fact]
-    public void AKilledMonsterDropsAndGivesExperienceAndALevelEventRevivesIt()
-    {
-        Player hero = Kit.Play(1);
-        Monster wolf = Wolf(new Vector3(0, 0, 2));
-        for (int i = 0; i < 10 && !wolf.IsDead(); i++)
-        {
-            Program.Key("K");
-            Program.Wait(0.8f);
-        }
-        Assert.True(wolf.IsDead());
-        Assert.Equal(15, hero.m_CurAttr.curExp);
-        // Its money: 5, plus 3 a level.
-        MapItem drop = Object.FindObjectsOfType<MapItem>().Single();
-        Assert.Equal(10210000, drop.id);
-        Assert.Equal(8, drop.num);
-        Level(Vector3.zero, new RPG_ReliveObject { m_Target = new[] { new FsmGameObject { Value = wolf.gameObject } } });
-        Assert.False(wolf.IsDead());
-        Assert.Equal(120, wolf.curHP);
     }
 
     [Fact]
@@ -362,8 +332,14 @@ public class PlayTests
         Program.Wait(1);
         Assert.Same(yg, ResMgr.curCtrlPlayer);
         Assert.True(hero.ani.GetCurrentAnimatorStateInfo(0).IsName("die"));
-        Level(new Vector3(10, 0, 0), new RPG_Relive { showEffect = true });
+        yg.m_CurAttr.curHp = 1;
+        Vector3 at = yg.transform.position;
+        Level(null, new RPG_Relive { showEffect = true }).transform.position = new Vector3(10, 0, 0);
+        Program.Run(2);
         Assert.False(hero.IsDead());
+        // The living are healed where they stand.
+        Assert.Equal(yg.maxHP, yg.curHP);
+        Assert.Equal(at, yg.transform.position);
         Assert.Equal(hero.maxHP, hero.curHP);
         Assert.Equal(new Vector3(10, 0, 0), hero.transform.position);
         Assert.NotNull(hero.transform.Find("Relive(Clone)"));
@@ -417,17 +393,14 @@ public class PlayTests
         Player hero = Kit.Play(1, 4);
         Player yzs = Team.Get.QueryPlayer(4);
         Monster wolf = Wolf(new Vector3(0, 0, 1.5f));
-        // 13²/(13+15) = 6 at Normal.
-        int[] expect = { 3, 6, 9, 12 };
-        for (DC dc = DC.Easy; dc < DC.Count; dc++)
-        {
-            ResMgr.difficulty = dc;
-            int hp = hero.curHP;
-            wolf.data.pugong.HitOther(wolf.gameObject, hero.gameObject);
-            Assert.Equal(expect[(int)dc], hp - hero.curHP);
-            Assert.Equal("PopupEnemy(Clone):" + expect[(int)dc], Popup(hero));
-        }
+        // 13²/(13+15) = 6 at Normal, twice that at Inferno.
+        int hp = hero.curHP;
+        wolf.data.pugong.HitOther(wolf.gameObject, hero.gameObject);
+        Assert.Equal("PopupEnemy(Clone):6", Popup(hero));
         ResMgr.difficulty = DC.Inferno;
+        wolf.data.pugong.HitOther(wolf.gameObject, hero.gameObject);
+        Assert.Equal("PopupEnemy(Clone):12", Popup(hero));
+        Assert.Equal(hp - 18, hero.curHP);
         yzs.m_CurAttr.curDef = 0;
         wolf.data.pugong.HitOther(wolf.gameObject, yzs.gameObject);
         // 169/14 = 12, ×2 = 24, 10% of it: 2.

@@ -6,11 +6,11 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Kit;
 
 public class RecordTests
 {
     const string Rows = "RecordPanel/ScrollRect/Viewport/Content/";
-    const int Money = 10210000, Sword = 10110001, RedDrug = 10310001;
 
     // Record fixes its folder once per process, so a new install is that folder removed.
     static void NewInstall()
@@ -25,15 +25,7 @@ public class RecordTests
 
     static string Info(int i)
     {
-        return Row(i).Find("Info").GetComponent<Text>().text;
-    }
-
-    // A level's FSM running these actions once.
-    static void Level(params FsmStateAction[] actions)
-    {
-        PlayMakerFSM fsm = new GameObject("Level").AddComponent<PlayMakerFSM>();
-        fsm.fsm.states = new[] { new FsmState { name = "Run", actions = actions } };
-        Program.Run(2);
+        return Txt("Info", Row(i));
     }
 
     static RPG_GetItem Get(int id, int num)
@@ -47,11 +39,15 @@ public class RecordTests
         Player p = Kit.Play(1, 2);
         NewInstall();
         new GameObject("Place").AddComponent<SP_SceneName>().m_Location = "上清观";
-        Level(Get(Money, 500), Get(RedDrug, 3), Get(Sword, 1), new RPG_EventSet { eventID = 100 });
+        Level(null, Get(Money, 500), Get(RedDrug, 3), Get(Sword, 1), new RPG_EventSet { eventID = 100 });
+        Program.Run(2);
         p.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(Sword));
         p.myTr.position = new Vector3(5, 0, 7);
+        p.myTr.rotation = Quaternion.Euler(0, 90, 0);
+        ResMgr.curCam.backgroundColor = new Color(0.1f, 0.2f, 0.3f, 0.4f);
         Program.Run(1);
         Vector3 cam = ResMgr.curCam.transform.position;
+        Quaternion camRot = ResMgr.curCam.transform.rotation;
         Program.Key("Q");
         Program.Click(Rows + "Item (0)/SaveButton");
         Program.Run(1);
@@ -75,7 +71,10 @@ public class RecordTests
         Assert.Equal(1, q.m_Data.ID);
         Assert.Equal(new[] { 1, 2 }, Team.Get.QueryOrderedBattle().ConvertAll(x => x.m_Data.ID).ToArray());
         Assert.Equal(new Vector3(5, 0, 7), q.myTr.position);
+        Assert.Equal(Quaternion.Euler(0, 90, 0), q.myTr.rotation);
         Assert.Equal(cam, ResMgr.curCam.transform.position);
+        Assert.Equal(camRot, ResMgr.curCam.transform.rotation);
+        Assert.Equal(new Color(0.1f, 0.2f, 0.3f, 0.4f), ResMgr.curCam.backgroundColor);
         Assert.Equal(Sword, q.m_Equip.weapon.ID);
         Assert.Equal(RedDrug, q.drugCut.ID);
         Assert.Equal(500, Team.Get.bag.money);
@@ -101,7 +100,7 @@ public class RecordTests
         Program.Run(1);
         Assert.True(File.Exists(Record.RecordPath + "/3.sav"));
         Assert.Contains("李朔　Lv.1", Info(3));
-        Assert.Equal("<color=cyan>普通</color>", Row(3).Find("Title/Difficulty").GetComponent<Text>().text);
+        Assert.Equal("<color=cyan>普通</color>", Txt("Title/Difficulty", Row(3)));
         Assert.True(Row(3).Find("Money").gameObject.activeSelf);
         Assert.NotNull(Row(3).Find("Image").GetComponent<Image>().sprite);
         Assert.False(Row(3).Find("LoadButton").gameObject.activeSelf);
@@ -127,13 +126,15 @@ public class RecordTests
     {
         Kit.Play(1);
         NewInstall();
-        Level(Get(Money, 100));
+        Level(null, Get(Money, 100));
+        Program.Run(2);
         Program.Key("Q");
         Program.Click(Rows + "Item (0)/SaveButton");
-        Level(Get(Money, 50));
+        Level(null, Get(Money, 50));
+        Program.Run(2);
         Program.Click(Rows + "Item (0)/SaveButton");
         Transform frame = Kit.UI("MenuBox(Clone)/Frame").transform;
-        Assert.Equal("取消", frame.GetChild(1).Find("Text").GetComponent<Text>().text);
+        Assert.Equal("取消", Txt("Text", frame.GetChild(1)));
         PointerSim.Click(frame.GetChild(1).gameObject);
         Program.Run(1);
         Assert.Equal(100, Record.LoadView().m_Nodes[0].m_Money);
@@ -141,7 +142,7 @@ public class RecordTests
         Program.Click("MenuBox/Frame/Menu 0");
         Program.Run(1);
         Assert.Null(Kit.UI("MenuBox(Clone)"));
-        Assert.Equal("150", Row(0).Find("Money/Text").GetComponent<Text>().text);
+        Assert.Equal("150", Txt("Money/Text", Row(0)));
         Assert.Equal(150, Record.LoadView().m_Nodes[0].m_Money);
     }
 
@@ -149,17 +150,19 @@ public class RecordTests
     public void WhileTheEventsForbidSavingQAndTheSystemPanelShowTheTipInstead()
     {
         Kit.Play(1);
-        Level(new RPG_EventSet { funEventID = InteEvent.禁止存档 });
+        Level(null, new RPG_EventSet { funEventID = InteEvent.禁止存档 });
+        Program.Run(2);
         Program.Key("Q");
         Assert.Null(Kit.UI("RecordPanel(Clone)"));
-        Assert.Contains("禁止存档", Kit.UI("CenterTipPanel(Clone)/Text").GetComponent<Text>().text);
+        Assert.Contains("禁止存档", Txt("CenterTipPanel(Clone)/Text"));
         Program.Key("Escape");
         Program.Click("MainStatusPanel/PageBts/Page5");
         Program.Click("MainSystemPanel/SysSet/Save");
         Assert.Null(Kit.UI("RecordPanel(Clone)"));
         Assert.NotNull(Kit.UI("MainSystemPanel(Clone)"));
         Program.Key("Escape");
-        Level(new RPG_EventClear { funEventID = InteEvent.禁止存档 });
+        Level(null, new RPG_EventClear { funEventID = InteEvent.禁止存档 });
+        Program.Run(2);
         Program.Key("Q");
         Assert.NotNull(Kit.UI("RecordPanel(Clone)"));
     }
@@ -172,7 +175,7 @@ public class RecordTests
         Program.Click("LoginPanel/Load");
         Program.Wait(0.7f);
         Transform row = Row(0);
-        Assert.Equal("000", row.Find("Title").GetComponent<Text>().text);
+        Assert.Equal("000", Txt("Title", row));
         Assert.Equal("空", Info(0));
         Assert.False(row.Find("LoadButton").gameObject.activeSelf);
         Assert.False(row.Find("Money").gameObject.activeSelf);
@@ -183,42 +186,5 @@ public class RecordTests
         Assert.Equal("Login", SceneManager.GetActiveScene().name);
         Assert.NotNull(Kit.UI("RecordPanel(Clone)"));
         Assert.False(Directory.Exists(Record.RecordPath));
-    }
-
-    [Fact]
-    public void SaveFilesKeepVectorsRotationsColoursAndEnumsAndEmptySlotsStayEmpty()
-    {
-        Kit.Boot();
-        NewInstall();
-        Assert.Null(Record.LoadView());
-        Record.View v = new Record.View();
-        v.m_Nodes[2] = new Record.VNode { m_SaveTime = "100", m_dc = DC.Inferno, m_Money = 7, imageData = new byte[] { 1, 2, 3 } };
-        IOHelper.CreateDirectory(Record.RecordPath);
-        Record.CoverView(v);
-        Record.View back = Record.LoadView();
-        Assert.False(back.m_Nodes[0].valid);
-        Assert.Equal(DC.Inferno, back.m_Nodes[2].m_dc);
-        Assert.Equal(new byte[] { 1, 2, 3 }, back.m_Nodes[2].imageData);
-
-        string file = Record.RecordPath + "/9.sav";
-        Quaternion rot = Quaternion.Euler(10, 20, 30);
-        Record.RNode rn = new Record.RNode
-        {
-            m_si = new Record.ScnInfo
-            {
-                bgmID = BGMData.ID.夜晚1, camPos = new Vector3(1.5f, -2, 3.25f), camRot = rot,
-                camBackGround = new Color(0.1f, 0.2f, 0.3f, 0.4f),
-                scnRole = new System.Collections.Generic.List<Record.ScnInfo.Role> { new Record.ScnInfo.Role(1, new Vector3(4, 5, 6), rot) }
-            },
-        };
-        IOHelper.SaveData(file, rn);
-        Record.ScnInfo si = ((Record.RNode)IOHelper.LoadData(file, typeof(Record.RNode))).m_si;
-        Assert.Equal(BGMData.ID.夜晚1, si.bgmID);
-        Assert.Equal(new Vector3(1.5f, -2, 3.25f), si.camPos);
-        Assert.Equal(rot, si.camRot);
-        Assert.Equal(new Color(0.1f, 0.2f, 0.3f, 0.4f), si.camBackGround);
-        Assert.Equal(new Vector3(4, 5, 6), si.scnRole[0].pos);
-        Assert.Equal(rot, si.scnRole[0].rot);
-        Assert.Null(IOHelper.LoadData(Record.RecordPath + "/8.sav", typeof(Record.RNode)));
     }
 }

@@ -10,6 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Kit;
 
 public class TradeTests
 {
@@ -37,21 +38,7 @@ public class TradeTests
         return t;
     }
 
-    static string Txt(Component root, string path) { return root.transform.Find(path).GetComponent<Text>().text; }
-
-    // Picks a row's choice in the menu box it opened.
-    static string Choose(GameObject row)
-    {
-        PointerSim.Click(row);
-        Program.Run(1);
-        Transform choice = Kit.UI("MenuBox(Clone)/Frame").transform.GetChild(0);
-        string label = choice.Find("Text").GetComponent<Text>().text;
-        PointerSim.Click(choice.gameObject);
-        Program.Run(1);
-        return label;
-    }
-
-    const int Drug = 10310001, Sword = 10110001, Herb = 10510001;
+    const string Rows = "TradePanel(Clone)/BagPanel/ItemRect/Content";
 
     [Fact]
     public void BuyingAtTheShopTakesTheMoneyAndFillsTheBag()
@@ -61,36 +48,36 @@ public class TradeTests
         bag.money = 1000;
         bool closed = false;
         UIF_Trade shop = ResMgr.UI_Trade;
-        shop.Show(TradeType.药铺, new List<int> { Drug, Sword }, 0.8f, () => closed = true);
+        shop.Show(TradeType.药铺, new List<int> { RedDrug, Sword }, 0.8f, () => closed = true);
         Program.Run(1);
-        Assert.Equal("药铺", Txt(shop, "Title/Text"));
-        Assert.Equal("1000", Txt(shop, "Money/Text"));
+        Assert.Equal("药铺", Txt("Title/Text", shop));
+        Assert.Equal("1000", Txt("Money/Text", shop));
         // The shop's items by sort order at the discounted price; the first is picked, and the
         // hero shows the change wearing it would make.
         Transform rows = shop.transform.Find("BagPanel/ItemRect/Content");
-        Assert.Equal("青锋剑", Txt(rows, "Item (0)/Button/Name"));
-        Assert.Equal("㉤ 240", Txt(rows, "Item (0)/Button/Price"));
-        Assert.Equal("金创药", Txt(rows, "Item (1)/Button/Name"));
-        Assert.Equal("㉤ 40", Txt(rows, "Item (1)/Button/Price"));
-        Assert.Contains("一柄寻常的青钢剑", Txt(shop, "BagPanel/Info/Text"));
+        Assert.Equal("青锋剑", Txt("Item (0)/Button/Name", rows));
+        Assert.Equal("㉤ 240", Txt("Item (0)/Button/Price", rows));
+        Assert.Equal("金创药", Txt("Item (1)/Button/Name", rows));
+        Assert.Equal("㉤ 40", Txt("Item (1)/Button/Price", rows));
+        Assert.Contains("一柄寻常的青钢剑", Txt("BagPanel/Info/Text", shop));
         Assert.False(shop.transform.Find("BagPanel/PageBts/Page0").GetComponent<Button>().interactable);
-        Assert.Equal(ResMgr.curCtrlPlayer.data.Name, Txt(shop, "RoleRect/Content/Role (0)/Name"));
-        Assert.Equal("<color=lime>+12</color>", Txt(shop, "RoleRect/Content/Role (0)/STR/Change"));
+        Assert.Equal(ResMgr.curCtrlPlayer.data.Name, Txt("RoleRect/Content/Role (0)/Name", shop));
+        Assert.Equal("<color=lime>+12</color>", Txt("RoleRect/Content/Role (0)/STR/Change", shop));
 
         PointerSim.Click(shop.transform.Find("BagPanel/PriceMultiplier/x5").gameObject);
-        Assert.Equal("购买x5", Choose(rows.Find("Item (1)/Button").gameObject));
-        Assert.Equal(5, bag.ItemCount(Drug));
+        Pick(Rows, "金创药", "购买x5");
+        Assert.Equal(5, bag.ItemCount(RedDrug));
         Assert.Equal(800, bag.money);
-        Assert.Equal("800", Txt(shop, "Money/Text"));
-        Assert.Equal("5", Txt(rows, "Item (1)/Button/Num"));
+        Assert.Equal("800", Txt("Money/Text", shop));
+        Assert.Equal("5", Txt("Item (1)/Button/Num", rows));
         UIF_MoneyRoll roll = ResMgr.UI_MoneyRoll;
-        Assert.Equal("-200", Txt(roll, "Delta"));
+        Assert.Equal("-200", Txt("Delta", roll));
         Program.Wait(2.5f);
-        Assert.Equal("800", Txt(roll, "Text"));
+        Assert.Equal("800", Txt("Text", roll));
         Assert.False(roll.gameObject.activeSelf);
 
         // Equipment is bought one at a time.
-        Assert.Equal("购买x1", Choose(rows.Find("Item (0)/Button").gameObject));
+        Pick(Rows, "青锋剑", "购买x1");
         Assert.Equal(1, bag.ItemCount(Sword));
         Assert.Equal(560, bag.money);
         Program.Key("Escape");
@@ -104,23 +91,23 @@ public class TradeTests
         Kit.Play(1);
         Bag bag = Team.Get.bag;
         bag.money = 100;
-        bag.Add(ResMgr.QueryItem(Drug), 3, Bag.Resean.返包);
+        bag.Add(ResMgr.QueryItem(RedDrug), 3, Bag.Resean.返包);
         bag.Add(ResMgr.QueryItem(Herb), 1, Bag.Resean.返包);
         UIF_Trade shop = ResMgr.UI_Trade;
         shop.Show(TradeType.Sale, null, 1, null);
         Program.Run(1);
-        Assert.Equal("当铺", Txt(shop, "Title/Text"));
+        Assert.Equal("当铺", Txt("Title/Text", shop));
         Transform rows = shop.transform.Find("BagPanel/ItemRect/Content");
         Assert.Equal(2, rows.childCount);
-        Assert.Equal("㉤ 25", Txt(rows, "Item (0)/Button/Price"));
-        Assert.Equal("出售x1", Choose(rows.Find("Item (0)/Button").gameObject));
+        Assert.Equal("㉤ 25", Txt("Item (0)/Button/Price", rows));
+        Pick(Rows, "金创药", "出售x1");
         Assert.Equal(125, bag.money);
-        Assert.Equal("+25", Txt(ResMgr.UI_MoneyRoll, "Delta"));
+        Assert.Equal("+25", Txt("Delta", ResMgr.UI_MoneyRoll));
         PointerSim.Click(shop.transform.Find("BagPanel/PriceMultiplier/x10").gameObject);
-        Assert.Equal("出售x2", Choose(rows.Find("Item (0)/Button").gameObject));
+        Pick(Rows, "金创药", "出售x2");
         Assert.Equal(175, bag.money);
-        Assert.Equal("0", Txt(rows, "Item (0)/Button/Num"));
-        Assert.Equal("出售x1", Choose(rows.Find("Item (1)/Button").gameObject));
+        Assert.Equal("0", Txt("Item (0)/Button/Num", rows));
+        Pick(Rows, "止血草", "出售x1");
         Assert.Equal(180, bag.money);
         // Nothing left to sell: the row greys and opens no menu; closing drops the empty entry.
         Program.Run(1);
@@ -129,7 +116,7 @@ public class TradeTests
         Program.Run(1);
         Assert.Null(Kit.UI("MenuBox(Clone)"));
         Program.Key("Escape");
-        Assert.False(bag.items.ContainsKey(Drug));
+        Assert.False(bag.items.ContainsKey(RedDrug));
     }
 
     [Fact]
@@ -143,13 +130,11 @@ public class TradeTests
         GameObject rolePos = new GameObject("RolePos"), camPos = new GameObject("CamPos");
         rolePos.transform.SetParent(level.transform);
         camPos.transform.SetParent(level.transform);
-        PlayMakerFSM fsm = level.AddComponent<PlayMakerFSM>();
-        fsm.fsm.states = new[] { new FsmState { name = "Run", actions = new FsmStateAction[] {
-            new RPG_RegPortal { rolePos = new FsmGameObject { Value = rolePos }, camPos = new FsmGameObject { Value = camPos }, eventID = new FsmInt { Value = 7 } },
-            new RPG_CreatePanel { prefab = new FsmGameObject { Value = Resources.Load<GameObject>("Panels/PortalPanel") } } } } };
+        Fsm(level, S("Run", "", new RPG_RegPortal { rolePos = Go(rolePos), camPos = Go(camPos), eventID = new FsmInt { Value = 7 } },
+            new RPG_CreatePanel { prefab = Go(Resources.Load<GameObject>("Panels/PortalPanel")) }));
         Program.Run(2);
         Transform row = Kit.UI("PortalPanel(Clone)/ItemRect/Item (0)").transform;
-        Assert.Equal("青石镇", Txt(row, "Name"));
+        Assert.Equal("青石镇", Txt("Name", row));
         Assert.False(Kit.UI("PortalPanel(Clone)/ItemRect/Invalid").activeSelf);
         Assert.False(ResMgr.manulCtrl);
 
@@ -393,7 +378,7 @@ public class TradeTests
         Program.Run(1);
         Transform frame = Kit.UI("MenuBox(Clone)/Frame").transform;
         Assert.Equal(6, frame.childCount);
-        Assert.Equal("游光", frame.GetChild(1).Find("Text").GetComponent<Text>().text);
+        Assert.Equal("游光", Txt("Text", frame.GetChild(1)));
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
         Console.SetOut(log);
