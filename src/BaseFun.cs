@@ -16,8 +16,6 @@ public static class BaseFun
     /// </summary>
     public static Transform GetBP(this Transform tr, string name, bool create = false)
     {
-        if (!tr)
-            return null;
         Transform bp = FindChild(tr, name);
         if (!bp && create)
         {
@@ -46,8 +44,6 @@ public static class BaseFun
     /// </summary>
     public static Transform FindChild(Transform root, string path)
     {
-        if (!root)
-            return null;
         Transform t = root.Find(path);
         if (t)
             return t;
@@ -105,34 +101,29 @@ public static class BaseFun
     public static void SetLocalFloat(this PlayMakerFSM fsm, string name, float value)
     {
         if (!fsm) return;
-        FsmFloat v = fsm.FsmVariables.GetFsmFloat(name);
-        if (v != null) v.Value = value;
+        fsm.FsmVariables.GetFsmFloat(name).Value = value;
     }
 
     public static void SetLocalGameObject(this PlayMakerFSM fsm, string name, GameObject go)
     {
         if (!fsm) return;
-        FsmGameObject v = fsm.FsmVariables.GetFsmGameObject(name);
-        if (v != null) v.Value = go;
+        fsm.FsmVariables.GetFsmGameObject(name).Value = go;
     }
 
     public static void SetLocalObject(this PlayMakerFSM fsm, string name, UnityEngine.Object o)
     {
         if (!fsm) return;
-        FsmObject v = fsm.FsmVariables.GetFsmObject(name);
-        if (v != null) v.Value = o;
+        fsm.FsmVariables.GetFsmObject(name).Value = o;
     }
 
     public static void SetGlobalGameObject(string name, GameObject go)
     {
-        FsmGameObject v = FsmVariables.GlobalVariables.GetFsmGameObject(name);
-        if (v != null) v.Value = go;
+        FsmVariables.GlobalVariables.GetFsmGameObject(name).Value = go;
     }
 
     public static GameObject GetGlobalGameObject(string name)
     {
-        FsmGameObject v = FsmVariables.GlobalVariables.GetFsmGameObject(name);
-        return v != null ? v.Value : null;
+        return FsmVariables.GlobalVariables.GetFsmGameObject(name).Value;
     }
 
     public static PlayMakerFSM GetFsm(GameObject go, string fsmName)
@@ -172,8 +163,6 @@ public static class BaseFun
     /// </summary>
     public static bool CheckByLuck(Actor attacker, Actor target)
     {
-        if (!attacker || !target)
-            return false;
         return UnityEngine.Random.Range(0, 100) < attacker.lucky - target.lucky;
     }
 
@@ -287,16 +276,11 @@ public static class BaseFun
         if (num <= 0)
             return;
         Singleton<Team>.Get.sp += num;
-        GameObject prefab = ResMgr.solidData ? ResMgr.solidData.uie_FlySP : null;
-        if (!prefab || !ResMgr.curCam || !ResMgr.UICam)
-            return;
         Vector3 from = ResMgr.UICam.ScreenToWorldPoint(ResMgr.curCam.WorldToScreenPoint(pos));
         Vector3 to = ResMgr.UI_Role.GetSPPos();
         for (int i = 0; i < num; i++)
         {
-            UIFlyEffect fe = ResMgr.CreateObject<UIFlyEffect>(ResMgr.UIRoot, prefab);
-            if (fe)
-                fe.Init(dir, from, to, null);
+            ResMgr.CreateObject<UIFlyEffect>(ResMgr.UIRoot, ResMgr.solidData.uie_FlySP).Init(dir, from, to, null);
         }
     }
     #endregion

@@ -530,8 +530,8 @@ public class Player : Actor
 
         if (m_Skill.jiqi != null)
             curJiQi = m_Skill.jiqi.Cast (gameObject, null);
-        // While a skill is playing, the press only queues the next scene skill, which runs when
-        // the current one finishes.
+        // While a basic attack (普攻) is playing, the press only queues its next hit in the chain,
+        // which runs when the current one finishes; during any other skill it does nothing.
         if (curSkill)
         {
             if(curSkill.m_Type == SkillNode.SlotType.普攻)

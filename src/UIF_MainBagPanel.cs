@@ -144,10 +144,6 @@ public class UIF_MainBagPanel : MainBase
         }
     }
 
-    // Sent up by a cleared ShortCutSlot.
-    void ClearDrugCut() { if (_bindPlayer) _bindPlayer.drugCut = null; }
-    void ClearDartsCut() { if (_bindPlayer) _bindPlayer.dartsCut = null; }
-
     void OnPageSelected(PageButton p)
     {
         // The selection is cleared first so item details from the old page do not stay on screen.

@@ -3,7 +3,7 @@ using System;
 
 namespace HutongGames.PlayMaker
 {
-    public enum UIHint { None, Variable, Tag, GameObject, Text }
+    public enum UIHint { Variable, Tag, GameObject, Text }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActionCategoryAttribute : Attribute { public readonly string category; public ActionCategoryAttribute(string category) { this.category = category; } }

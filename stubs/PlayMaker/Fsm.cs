@@ -147,7 +147,7 @@ namespace HutongGames.PlayMaker
                     {
                         var d = (FsmVar)v ?? new FsmVar();
                         if (!string.IsNullOrEmpty(d.variableName))
-                            d.NamedVar = variables.Find(d.variableName, null, false) ?? FsmVariables.GlobalVariables.Find(d.variableName, null, false);
+                            d.namedVar = variables.Find(d.variableName, null, false) ?? FsmVariables.GlobalVariables.Find(d.variableName, null, false);
                         f.SetValue(target, d);
                     }
                 }

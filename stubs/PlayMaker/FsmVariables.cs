@@ -82,12 +82,9 @@ namespace HutongGames.PlayMaker
         public FsmFloat GetFsmFloat(string name) { return Get(ref floatVariables, name, true); }
         public FsmInt GetFsmInt(string name) { return Get(ref intVariables, name, true); }
         public FsmBool GetFsmBool(string name) { return Get(ref boolVariables, name, true); }
-        public FsmString GetFsmString(string name) { return Get(ref stringVariables, name, true); }
         public FsmGameObject GetFsmGameObject(string name) { return Get(ref gameObjectVariables, name, true); }
         public FsmObject GetFsmObject(string name) { return Get(ref objectVariables, name, true); }
         public FsmVector3 GetFsmVector3(string name) { return Get(ref vector3Variables, name, true); }
-        public FsmColor GetFsmColor(string name) { return Get(ref colorVariables, name, true); }
-        public FsmMaterial GetFsmMaterial(string name) { return Get(ref materialVariables, name, true); }
 
         // The variable of that name and kind (any kind when type is null, never created then).
         internal NamedVariable Find(string name, System.Type type, bool create)
@@ -133,9 +130,8 @@ namespace HutongGames.PlayMaker
     public class FsmVar
     {
         public string variableName;
-        NamedVariable namedVar;
+        internal NamedVariable namedVar;
 
-        public NamedVariable NamedVar { get { return namedVar; } set { namedVar = value; } }
         public bool IsNone { get { return namedVar == null || namedVar.IsNone; } }
 
         public override string ToString() { return namedVar == null ? "None" : namedVar.ToString(); }

@@ -25,7 +25,6 @@ public class PlayMakerFSM : MonoBehaviour
 {
     public Fsm fsm = new Fsm();
 
-    public Fsm Fsm { get { return fsm; } }
     public string FsmName { get { return fsm.Name; } }
     public FsmVariables FsmVariables { get { return fsm.Variables; } }
     public string ActiveStateName { get { return fsm.ActiveStateName; } }

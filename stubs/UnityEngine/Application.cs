@@ -63,12 +63,8 @@ namespace UnityEngine
             File.WriteAllLines(s_Path, data.Select(kv => kv.Key + "\t" + kv.Value));
         }
 
-        public static bool HasKey(string key) { return Data().ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Data().Remove(key)) Save(); }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static int GetInt(string key, int defaultValue = 0) { return Data().TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue; }
-        public static void SetString(string key, string value) { Set(key, value); }
-        public static string GetString(string key, string defaultValue = "") { return Data().TryGetValue(key, out var v) ? v : defaultValue; }
     }
 
     public static class Debug
@@ -76,9 +72,7 @@ namespace UnityEngine
         static void Write(string prefix, object message) { Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString())); }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("[Warning] ", message); }
-        public static void LogWarning(object message, Object context) { Write("[Warning] ", message); }
         public static void LogError(object message) { Write("[Error] ", message); }
         public static void LogError(object message, Object context) { Write("[Error] ", message); }
         public static void LogException(Exception exception) { Write("[Error] ", exception); }

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Component, Behaviour, MonoBehaviour, ScriptableObject and TextAsset.
-using System;
 using System.Collections;
 using System.Text;
 
@@ -41,19 +40,14 @@ namespace UnityEngine
             m_GO.m_Comps.Remove(this);
         }
 
-        public Component GetComponent(Type type) { return m_GO.GetComponent(type); }
         public T GetComponent<T>() { return m_GO.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_GO.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GO.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GO.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GO.GetComponentInParent<T>(); }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GO.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GO.SendMessage(methodName, null, options); }
         public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GO.SendMessageUpwards(methodName, value, options); }
         public void SendMessageUpwards(string methodName, SendMessageOptions options) { m_GO.SendMessageUpwards(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GO.BroadcastMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GO.BroadcastMessage(methodName, null, options); }
     }
 
     public class Behaviour : Component
@@ -96,30 +90,16 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Coroutine.s_All) if (c.owner == this && c.routine == routine) c.done = true;
-        }
-
         public void StopAllCoroutines() { Coroutine.StopAll(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Cloner.New(type); }
-    }
+    public class ScriptableObject : Object { }
 
     public class TextAsset : Object
     {
         byte[] m_Bytes;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return m_Bytes; } }
         public override string ToString() { return text; }
     }
 }

@@ -108,16 +108,13 @@ namespace UnityEngine
         static float s_Scale = 1f;
 
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)s_Time; } }
-        public static float unscaledTime { get { return (float)s_Unscaled; } }
         public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get { return s_Scale; } set { s_Scale = Math.Max(0f, value); } }
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * s_Scale;
             s_Time += deltaTime;
             s_Unscaled += dt;
@@ -127,7 +124,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Time = s_Unscaled = 0;
-            deltaTime = unscaledDeltaTime = 0;
+            deltaTime = 0;
             frameCount = 0;
             s_Scale = 1f;
         }

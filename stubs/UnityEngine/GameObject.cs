@@ -17,7 +17,6 @@ namespace UnityEngine
         internal bool m_Active = true;
         string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] components) : this(name, false)
         {
@@ -36,7 +35,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_Transform; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_Active; } }
         public bool activeInHierarchy
         {
@@ -105,8 +103,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type))
                 return type == typeof(RectTransform) ? MakeRect() : m_Transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (rt != null && !rt.IsAbstract && GetComponent(rt) == null) AddComponent(rt);
+                if (rc.m_Type0 != null && !rc.m_Type0.IsAbstract && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = AddRaw(type);
             if (Live && activeInHierarchy) c.Wake();
             return c;
@@ -220,15 +217,6 @@ namespace UnityEngine
             for (var t = m_Transform; t != null; t = t.m_Parent) got |= Deliver(t.m_GO, methodName, value);
             Check(got, methodName, options);
         }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool got = false;
-            foreach (var go in GetComponentsInChildren<Transform>()) got |= Deliver(go.m_GO, methodName, value);
-            Check(got, methodName, options);
-        }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         void Check(bool got, string methodName, SendMessageOptions options)
         {

@@ -32,17 +32,13 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return s_Now.Contains((int)key); }
         public static bool GetKeyDown(KeyCode key) { return s_Now.Contains((int)key) && !s_Before.Contains((int)key); }
         public static bool GetKeyUp(KeyCode key) { return !s_Now.Contains((int)key) && s_Before.Contains((int)key); }
-        public static bool GetMouseButton(int button) { return s_Now.Contains(Mouse + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown((KeyCode)(Mouse + button)); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp((KeyCode)(Mouse + button)); }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Comma = 44, Minus = 45, Period = 46, Slash = 47,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        LeftShift = 304, LeftControl = 306, LeftAlt = 308,
+        None = 0, Return = 13, Escape = 27, Space = 32, Comma = 44, Period = 46,
+        A = 97, C = 99, D, E, H = 104, I, J, K, L, M, N, O, Q = 113, S = 115, U = 117, W = 119, X, Z = 122,
     }
 }

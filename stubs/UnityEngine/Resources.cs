@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         // The first file at the path (by extension order) that gives the type; null when there is none.
         public static Object Load(string path, Type type)
         {

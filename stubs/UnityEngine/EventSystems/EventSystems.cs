@@ -12,7 +12,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDestroy() { }
         protected virtual void OnRectTransformDimensionsChange() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return this == null; }
     }
 
     public class EventSystem : UIBehaviour
@@ -25,21 +24,14 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
-        public PointerEventData() : base(null) { }
+        public enum InputButton { Left }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public InputButton button { get; set; }
-        public int pointerId { get; set; }
-        public int clickCount { get; set; }
     }
 
     public interface IEventSystemHandler { }
@@ -59,7 +51,6 @@ namespace UnityEngine.EventSystems
         public static bool Up(GameObject go) { return Send<IPointerUpHandler>(go, (h, e) => h.OnPointerUp(e)); }
         public static bool Enter(GameObject go) { return Send<IPointerEnterHandler>(go, (h, e) => h.OnPointerEnter(e)); }
         public static bool Exit(GameObject go) { return Send<IPointerExitHandler>(go, (h, e) => h.OnPointerExit(e)); }
-        public static bool Drag(GameObject go) { return Send<IDragHandler>(go, (h, e) => h.OnDrag(e)); }
 
         static bool Send<T>(GameObject go, Action<T, PointerEventData> call) where T : class
         {
@@ -72,7 +63,7 @@ namespace UnityEngine.EventSystems
                     var h = c as T;
                     if (h == null || !c || (c is Behaviour b && !b.isActiveAndEnabled)) continue;
                     any = true;
-                    call(h, new PointerEventData(EventSystem.current) { position = Input.mousePosition, pressPosition = Input.mousePosition });
+                    call(h, new PointerEventData(EventSystem.current) { position = Input.mousePosition });
                 }
                 if (any) return true;
             }

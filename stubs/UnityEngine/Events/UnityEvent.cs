@@ -23,8 +23,6 @@ namespace UnityEngine.Events
             (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = target, methodName = methodName });
         }
 
-        public abstract void RemoveAllListeners();
-
         protected void InvokePersistent()
         {
             if (m_PersistentCalls == null) return;
@@ -45,8 +43,6 @@ namespace UnityEngine.Events
         List<UnityAction> calls { get { return m_Calls ??= new List<UnityAction>(); } }
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public override void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke()
         {
@@ -62,8 +58,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> calls { get { return m_Calls ??= new List<UnityAction<T0>>(); } }
 
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public override void RemoveAllListeners() { calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {

@@ -64,12 +64,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) => _params[name] = value;
         public float GetFloat(string name) => _params.TryGetValue(name, out float v) ? v : 0f;
-        public void SetInteger(string name, int value) => _params[name] = value;
-        public int GetInteger(string name) => (int)GetFloat(name);
-        public void SetBool(string name, bool value) => _params[name] = value ? 1 : 0;
-        public bool GetBool(string name) => GetFloat(name) != 0;
-        public void SetTrigger(string name) => _params[name] = 1;
-        public void ResetTrigger(string name) => _params[name] = 0;
     }
 
     public class Animation : Behaviour

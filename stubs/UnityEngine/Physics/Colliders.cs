@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     [Flags]
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Sides = 1, Below = 4 }
 
     public class Collider : Component
     {
@@ -25,9 +25,6 @@ namespace UnityEngine
         internal override void LocalBox(out Vector3 c, out Vector3 e) { c = center; e = size * 0.5f; }
     }
 
-    // Stand-in: a mesh collider is the box given by center and size (written in the prefab data).
-    public class MeshCollider : BoxCollider { }
-
     public class SphereCollider : Collider
     {
         public Vector3 center;
@@ -43,30 +40,10 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        public float height = 2f;
-        public int direction = 1;
-        internal override void LocalBox(out Vector3 c, out Vector3 e)
-        {
-            c = center;
-            float h = Math.Max(height * 0.5f, radius);
-            e = new Vector3(direction == 0 ? h : radius, direction == 1 ? h : radius, direction == 2 ? h : radius);
-        }
-    }
-
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public Vector3 moveDirection { get; internal set; }
-        public float moveLength { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     // An upright capsule (as its box). Move: non-trigger colliders that the new box would newly
@@ -77,7 +54,6 @@ namespace UnityEngine
         public Vector3 center;
         public float height = 2f;
         public float radius = 0.5f;
-        public float slopeLimit = 45f;
         public float stepOffset = 0.3f;
 
         Vector3 _moved;
@@ -85,8 +61,6 @@ namespace UnityEngine
         int _frame = -10;
         CollisionFlags _flags;
 
-        public bool isGrounded => (_flags & CollisionFlags.Below) != 0;
-        public CollisionFlags collisionFlags => _flags;
         public Vector3 velocity => Time.frameCount - _frame > 1 || _dt <= 0 ? Vector3.zero : _moved / _dt;
 
         public override Bounds bounds
@@ -131,11 +105,8 @@ namespace UnityEngine
             foreach (var c in hits)
             {
                 if (!c) continue;
-                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit
-                {
-                    controller = this, collider = c, point = c.bounds.ClosestPoint(bounds.center),
-                    moveDirection = motion.normalized, moveLength = motion.magnitude
-                }, SendMessageOptions.DontRequireReceiver);
+                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = c, moveDirection = motion.normalized },
+                    SendMessageOptions.DontRequireReceiver);
             }
             return _flags;
         }

@@ -8,16 +8,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider ? collider.transform : null;
-        public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
     }
 
     public class Rigidbody : Component
@@ -43,7 +41,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
         static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
@@ -151,10 +148,7 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 if (b.Contains(origin) || !b.IntersectRay(ray, out float d) || d > maxDistance) continue;
-                Vector3 pt = ray.GetPoint(d), rel = pt - b.center, e = b.extents;
-                float rx = e.x > 0 ? Math.Abs(rel.x / e.x) : 0, ry = e.y > 0 ? Math.Abs(rel.y / e.y) : 0, rz = e.z > 0 ? Math.Abs(rel.z / e.z) : 0;
-                Vector3 n = rx >= ry && rx >= rz ? new Vector3(Math.Sign(rel.x), 0, 0) : ry >= rz ? new Vector3(0, Math.Sign(rel.y), 0) : new Vector3(0, 0, Math.Sign(rel.z));
-                hits.Add(new RaycastHit { point = pt, normal = n, distance = d, collider = c });
+                hits.Add(new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c });
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits;
@@ -166,17 +160,9 @@ namespace UnityEngine
             hitInfo = hits.Count > 0 ? hits[0] : default;
             return hits.Count > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, direction, maxDistance, layerMask).Count > 0;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) =>
             Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) =>
-            Raycast(start, end - start, (end - start).magnitude, layerMask);
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Cast(ray.origin, ray.direction, maxDistance, layerMask).ToArray();
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, direction, maxDistance, layerMask).ToArray();
     }
 }

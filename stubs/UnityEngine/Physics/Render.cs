@@ -7,21 +7,17 @@ using System.IO.Compression;
 namespace UnityEngine
 {
     [Flags]
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum DepthTextureMode { None = 0, Depth = 1 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Camera : Behaviour
     {
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float depth;
-        public int cullingMask = -1;
         public DepthTextureMode depthTextureMode;
-        public RenderTexture targetTexture;
 
         // The first enabled camera on an active object tagged "MainCamera".
         public static Camera main
@@ -34,10 +30,9 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth => targetTexture ? targetTexture.width : 1280;
-        public int pixelHeight => targetTexture ? targetTexture.height : 720;
-        public float aspect => (float)pixelWidth / pixelHeight;
-        public void Render() { }
+        // The screen is 1280x720.
+        public int pixelWidth => 1280;
+        public int pixelHeight => 720;
 
         // Pinhole (or orthographic) projection through the camera's transform; z is the depth along forward.
         float Scale(float z) => orthographic ? pixelHeight * 0.5f / orthographicSize
@@ -58,10 +53,7 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
+    public class Shader : Object { }
 
     public class Material : Object
     {
@@ -95,11 +87,9 @@ namespace UnityEngine
             }
             set { _mat = value; if (value) value.owner = this; }
         }
-        public Material[] materials { get => new[] { material }; set => material = value != null && value.Length > 0 ? value[0] : null; }
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class Texture : Object
     {
@@ -107,25 +97,10 @@ namespace UnityEngine
         public virtual int height { get; set; } = 2;
     }
 
-    public class RenderTexture : Texture
-    {
-        public static RenderTexture active { get; set; }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public void Release() { }
-    }
-
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
-        {
-            this.width = width; this.height = height; format = textureFormat;
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY) { }
-        public void Apply() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
         // Takes the size from a PNG header; other data is refused.
         public bool LoadImage(byte[] data)
@@ -176,12 +151,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite();
     }
 
     public static class Gizmos

@@ -9,13 +9,10 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
-        [SerializeField] protected Material m_Material;
-        public bool raycastTarget = true;
         bool m_VertsDirty = true;
         List<UIVertex> m_Mesh = new List<UIVertex>();
 
         public virtual Color color { get { return m_Color; } set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
-        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         public CanvasRenderer canvasRenderer
@@ -30,15 +27,6 @@ namespace UnityEngine.UI
         public virtual void SetVerticesDirty() { m_VertsDirty = true; }
         public virtual void SetLayoutDirty() { LayoutRebuilder.MarkLayoutForRebuild(rectTransform); }
         public virtual void SetAllDirty() { SetVerticesDirty(); SetLayoutDirty(); }
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
-
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            var cr = canvasRenderer;
-            if (!useAlpha) targetColor.a = cr.GetColor().a;
-            cr.SetColor(targetColor);
-        }
 
         protected override void Awake() { _ = canvasRenderer; }
         protected override void OnEnable() { SetAllDirty(); }
@@ -57,19 +45,13 @@ namespace UnityEngine.UI
         protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable { get; set; } = true;
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] protected string m_Text = "";
         [SerializeField] int m_FontSize = 14;
         [SerializeField] float m_LineSpacing = 1;
         [SerializeField] bool m_RichText = true;
         [SerializeField] TextAnchor m_Alignment;
-        [SerializeField] HorizontalWrapMode m_HorizontalOverflow;
         TextGenerator m_Generator;
         static readonly Regex s_Tags = new Regex(@"</?(b|i|size|color|material|quad)\b[^>]*>");
 
@@ -78,15 +60,10 @@ namespace UnityEngine.UI
             get { return m_Text; }
             set { value = value ?? ""; if (m_Text == value) return; m_Text = value; SetVerticesDirty(); SetLayoutDirty(); }
         }
-        public Font font { get; set; }
-        public FontStyle fontStyle { get; set; }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; SetVerticesDirty(); } }
         public float lineSpacing { get { return m_LineSpacing; } set { m_LineSpacing = value; SetVerticesDirty(); } }
         public bool supportRichText { get { return m_RichText; } set { m_RichText = value; SetVerticesDirty(); } }
         public TextAnchor alignment { get { return m_Alignment; } set { m_Alignment = value; SetVerticesDirty(); } }
-        public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { m_HorizontalOverflow = value; SetVerticesDirty(); } }
-        public VerticalWrapMode verticalOverflow { get; set; }
-        public bool resizeTextForBestFit { get; set; }
 
         public TextGenerator cachedTextGenerator { get { var unused = mesh; return m_Generator ??= new TextGenerator(); } }
 
@@ -101,26 +78,25 @@ namespace UnityEngine.UI
         float Advance(char c) { return char.IsControl(c) ? 0 : c >= 0x2E80 ? fontSize : fontSize * 0.5f; }
 
         // Laid out from the rect's top-left corner going right and down; lines break at '\n', and when the rect
-        // has a width and horizontalOverflow is Wrap, before a character that would pass it.
+        // has a width, before a character that would pass it.
         protected override void OnPopulateMesh(VertexHelper vh)
         {
             vh.Clear();
             var rt = rectTransform;
-            float width = rt && horizontalOverflow == HorizontalWrapMode.Wrap ? rt.rect.width : 0;
+            float width = rt ? rt.rect.width : 0;
             float size = fontSize, lineHeight = fontSize * lineSpacing, x = 0, y = 0;
-            int count = 0, lines = 1;
+            int count = 0;
             Color32 c32 = color;
             var quad = new UIVertex[4];
             foreach (char c in Shown())
             {
                 float w = Advance(c);
-                if (c == '\n' || (width > size && x > 0 && x + w > width)) { x = 0; y -= lineHeight; lines++; if (c == '\n') continue; }
+                if (c == '\n' || (width > size && x > 0 && x + w > width)) { x = 0; y -= lineHeight; if (c == '\n') continue; }
                 if (!char.IsWhiteSpace(c) && !char.IsControl(c))
                 {
                     for (int i = 0; i < 4; i++) { quad[i] = UIVertex.simpleVert; quad[i].color = c32; }
                     quad[0].position = new Vector3(x, y); quad[1].position = new Vector3(x + w, y);
                     quad[2].position = new Vector3(x + w, y - size); quad[3].position = new Vector3(x, y - size);
-                    quad[1].uv0 = new Vector2(1, 1); quad[2].uv0 = new Vector2(1, 0); quad[0].uv0 = new Vector2(0, 1);
                     vh.AddUIVertexQuad(quad);
                     count++;
                 }
@@ -128,24 +104,13 @@ namespace UnityEngine.UI
             }
             m_Generator ??= new TextGenerator();
             m_Generator.characterCountVisible = count;
-            m_Generator.lineCount = lines;
         }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-
         [SerializeField] float m_FillAmount = 1;
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return m_OverrideSprite ? m_OverrideSprite : sprite; } set { m_OverrideSprite = value; } }
-        Sprite m_OverrideSprite;
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
-        public int fillOrigin { get; set; }
-        public bool fillClockwise { get; set; } = true;
-        public bool preserveAspect { get; set; }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
@@ -164,11 +129,6 @@ namespace UnityEngine.UI
         public int currentIndexCount { get { return m_Indices.Count; } }
 
         public void Clear() { m_Verts.Clear(); m_Indices.Clear(); }
-        public void AddVert(UIVertex v) { m_Verts.Add(v); }
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
-        {
-            var v = UIVertex.simpleVert; v.position = position; v.color = color; v.uv0 = uv0; m_Verts.Add(v);
-        }
         public void AddTriangle(int idx0, int idx1, int idx2) { m_Indices.Add(idx0); m_Indices.Add(idx1); m_Indices.Add(idx2); }
 
         public void AddUIVertexQuad(UIVertex[] verts)
@@ -190,7 +150,6 @@ namespace UnityEngine.UI
             foreach (int i in m_Indices) stream.Add(m_Verts[i]);
         }
 
-        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
         public void SetUIVertex(UIVertex vertex, int i) { m_Verts[i] = vertex; }
     }
 
@@ -202,14 +161,9 @@ namespace UnityEngine.UI
         public abstract void ModifyMesh(VertexHelper vh);
     }
 
-    // Inert here: the shadow copies are not added to the mesh.
-    public class Shadow : BaseMeshEffect
+    // Inert here: the outline copies are not added to the mesh.
+    public class Outline : BaseMeshEffect
     {
-        public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
-        public bool useGraphicAlpha { get; set; } = true;
         public override void ModifyMesh(VertexHelper vh) { }
     }
-
-    public class Outline : Shadow { }
 }

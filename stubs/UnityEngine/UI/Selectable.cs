@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's controls (Selectable, Button, Toggle, ToggleGroup, Slider, Scrollbar, ScrollRect) and masks:
+// Stand-in for UnityEngine.UI's controls (Selectable, Button, Toggle, ToggleGroup, Slider, ScrollRect) and RectMask2D:
 // held values and working events; a click arrives as IPointerClickHandler.OnPointerClick (see PointerSim).
 using System;
 using UnityEngine.Events;
@@ -8,14 +8,11 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
-
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
-        public Transition transition { get; set; } = Transition.ColorTint;
 
         protected override void Awake() { if (!m_TargetGraphic) m_TargetGraphic = GetComponent<Graphic>(); }
         public virtual bool IsInteractable() { return m_Interactable; }
@@ -72,8 +69,6 @@ namespace UnityEngine.UI
 
         Toggle[] Members() { return Array.FindAll(Object.FindObjectsOfType<Toggle>(), t => t.group == this && t.IsActive()); }
         public void NotifyToggleOn(Toggle toggle) { foreach (var t in Members()) if (t != toggle) t.isOn = false; }
-        public bool AnyTogglesOn() { return Array.Exists(Members(), t => t.isOn); }
-        public void SetAllTogglesOff() { foreach (var t in Members()) t.isOn = false; }
     }
 
     public class Slider : Selectable
@@ -100,24 +95,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(minValue, maxValue) ? 0 : Mathf.InverseLerp(minValue, maxValue, value); }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
-    }
-
-    public class Scrollbar : Selectable
-    {
-        [Serializable] public class ScrollEvent : UnityEvent<float> { }
-
-        [SerializeField] float m_Value;
-        public ScrollEvent onValueChanged = new ScrollEvent();
-        public float value
-        {
-            get { return m_Value; }
-            set { float v = Mathf.Clamp01(value); if (m_Value == v) return; m_Value = v; onValueChanged.Invoke(v); }
-        }
     }
 
     public class ScrollRect : UIBehaviour
@@ -126,12 +103,10 @@ namespace UnityEngine.UI
 
         public RectTransform content;
         public RectTransform viewport;
-        public bool horizontal = true, vertical = true;
-        public Scrollbar horizontalScrollbar, verticalScrollbar;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         [SerializeField] Vector2 m_NormalizedPosition = new Vector2(0, 1);
 
-        // A held value (0 = left/bottom, 1 = right/top); content is not moved. Setting it updates the scrollbars.
+        // A held value (0 = left/bottom, 1 = right/top); content is not moved.
         public Vector2 normalizedPosition
         {
             get { return m_NormalizedPosition; }
@@ -139,23 +114,14 @@ namespace UnityEngine.UI
             {
                 if (m_NormalizedPosition == value) return;
                 m_NormalizedPosition = value;
-                if (horizontalScrollbar) horizontalScrollbar.value = value.x;
-                if (verticalScrollbar) verticalScrollbar.value = value.y;
                 onValueChanged.Invoke(value);
             }
         }
-        public float horizontalNormalizedPosition { get { return m_NormalizedPosition.x; } set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); } }
         public float verticalNormalizedPosition { get { return m_NormalizedPosition.y; } set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); } }
     }
 
     public class RectMask2D : UIBehaviour
     {
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
-    }
-
-    public class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 }
