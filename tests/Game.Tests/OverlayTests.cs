@@ -40,7 +40,7 @@ public class OverlayTests
     public void PickingUpAnItemRollsItsNameUpAndFadesIt()
     {
         Kit.ToLogin();
-        Singleton<Team>.Get.bag.Insert(10210000, 30, Bag.Resean.拾取);
+        Singleton<Team>.Get.bag.Insert(Money, 30, Bag.Resean.拾取);
         GameObject tip = Kit.UI("RollTip(Clone)");
         Assert.Equal("铜钱x30", Txt("Name", tip.transform));
         Program.Wait(0.3f);
