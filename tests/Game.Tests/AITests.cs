@@ -113,8 +113,10 @@ public class AITests
         Assert.True(Until(() => ai.ActiveStateName == "Attack", 3));
         Assert.True(Vector3.Distance(hero.transform.position, wolf.transform.position) < 2);
         Assert.True(hero.curHP < hp);
-        // Then it backs off and comes again (which way it runs is a roll).
-        Random.InitState(1);
+        // Then it backs off and comes again (which way it runs is a roll); set beside the hero, with its
+        // way out along his side, it slides past him to its point.
+        wolf.transform.position = hero.transform.position + new Vector3(-1.1f, 0, 1.6f);
+        Random.InitState(2);
         Assert.True(Until(() => ai.ActiveStateName == "Elude", 2));
         Assert.True(Until(() => ai.ActiveStateName == "Pursue", 3));
         Assert.InRange(Vector3.Distance(hero.transform.position, wolf.transform.position), 3.6f, 6.4f);

@@ -318,6 +318,17 @@ public class PlayTests
         Program.Key("U");
         Program.Wait(1);
         Assert.Equal(hp, wolf.curHP);
+        // Taken off, the fabao takes its skill with it; put on again, it gives it back.
+        hero.m_Equip.TakeOff(ItemEquipData.iSubType.法宝);
+        Program.Wait(5);
+        Program.Key("U");
+        Program.Wait(1);
+        Assert.Equal(hp, wolf.curHP);
+        hero.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(Fabao));
+        Program.Wait(6);
+        Program.Key("U");
+        Program.Wait(1);
+        Assert.True(wolf.curHP < hp);
     }
 
     [Fact]

@@ -82,14 +82,28 @@ namespace UnityEngine
             b1.center += motion;
             float feet = b0.min.y - from.y;
             var hits = new List<Collider>();
+            var near = new List<Bounds>();
             _flags = CollisionFlags.None;
             foreach (var c in Physics.Solids(this))
             {
                 Bounds cb = c.bounds;
-                if (cb.max.y <= b0.min.y + stepOffset) continue;
-                if (cb.Intersects(b1) && !cb.Intersects(b0)) hits.Add(c);
+                if (cb.max.y <= b0.min.y + stepOffset || cb.Intersects(b0)) continue;
+                near.Add(cb);
+                if (cb.Intersects(b1)) hits.Add(c);
             }
-            if (hits.Count > 0) { to.x = from.x; to.z = from.z; _flags |= CollisionFlags.Sides; }
+            // Blocked sideways it slides: only the x or z part of the move that runs into a solid is dropped.
+            bool Meets(float dx, float dz)
+            {
+                Bounds b = b0;
+                b.center += new Vector3(dx, motion.y, dz);
+                return near.Exists(cb => cb.Intersects(b));
+            }
+            if (hits.Count > 0)
+            {
+                _flags |= CollisionFlags.Sides;
+                if (Meets(motion.x, 0)) to.x = from.x;
+                if (Meets(to.x - from.x, motion.z)) to.z = from.z;
+            }
             float ground = Physics.GroundY(to, b0.min.y + stepOffset, this, out Collider g);
             if (to.y + feet <= ground + 1e-4f && motion.y <= 0)
             {
