@@ -245,7 +245,7 @@ public class Skill
     /// </summary>
     public void CutIn(SkillNode sn)
     {
-        // The charge attack and skill 3 slots have no case here, so CutIn never fills them.
+        // The charge attack slot has no case here, so CutIn never fills it.
         switch (sn.m_Type)
         {
             case ISkill.SlotType.普攻: m_PuGong = sn; break;
@@ -253,6 +253,7 @@ public class Skill
             case ISkill.SlotType.腾挪: m_Roll = sn; break;
             case ISkill.SlotType.技能1: m_Skill1 = sn; break;
             case ISkill.SlotType.技能2: m_Skill2 = sn; break;
+            case ISkill.SlotType.技能3: m_Skill3 = sn; break;
             case ISkill.SlotType.XP技: m_XPSkill = sn; break;
             case ISkill.SlotType.法宝技:
                 m_FabaoSkill = sn;
@@ -319,9 +320,10 @@ public class Skill
         if (null == skill)
             return;
 
-        // The slot of the lost skill's type is cleared even when another skill of that type is
-        // equipped there.
-        ClearSlot(skill.m_Type);
+        // The slot of the lost skill's type is cleared only when that skill is the one equipped;
+        // another skill of that type stays.
+        if (!NotEquipSkill(skill))
+            ClearSlot(skill.m_Type);
         switch (skill.m_MainType)
         {
             case ISkill.MainType.招式: zsList.Remove(skill); break;
@@ -443,6 +445,7 @@ public class Skill
             case ISkill.SlotType.腾挪: m_Roll = null; break;
             case ISkill.SlotType.技能1: m_Skill1 = null; break;
             case ISkill.SlotType.技能2: m_Skill2 = null; break;
+            case ISkill.SlotType.技能3: m_Skill3 = null; break;
             case ISkill.SlotType.XP技: m_XPSkill = null; break;
             case ISkill.SlotType.法宝技: m_FabaoSkill = null; break;
             default: break;

@@ -362,5 +362,11 @@ public class MenuTests
         Assert.Equal(sk2, p.m_Skill.skill2);
         p.m_Skill.CutIn(roll);
         Assert.Equal(roll, p.m_Skill.roll);
+        SkillNode sk3 = Object.Instantiate(sk2);
+        sk3.m_Type = ISkill.SlotType.技能3;
+        p.m_Skill.CutIn(sk3);
+        Assert.Equal(sk3, p.m_Skill.skill3);
+        p.m_Skill.TakeOut(ISkill.SlotType.技能3);
+        Assert.Null(p.m_Skill.skill3);
     }
 }
