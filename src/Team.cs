@@ -86,6 +86,9 @@ public class Team : Singleton<Team>
 		tupu.Clear();
 		portal.Clear();
 		Clear();
+		_SP = _XP = 0;
+		m_KillCount = m_MaxCombo = m_LingHunCount = m_ShouYuanCount = 0;
+		m_NengGong = m_DanYao = m_ChaJiu = m_YinLv = m_ShuHua = m_ZhanXing = m_Qi = m_RenChi = m_ZhiHui = m_YongQi = 0;
 	}
 	
 	public void OnSceneCutOut()

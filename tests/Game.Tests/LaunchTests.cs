@@ -27,6 +27,8 @@ public class LaunchTests
     {
         Kit.ToLogin();
         ResMgr.gevent.Add(5);
+        Team.Get.sp = 40;
+        Team.Get.m_KillCount = 3;
         Program.Click("LoginPanel/NewGame");
         Program.Wait(1);
         Assert.True(ResMgr.UI_Cartain.gameObject.activeSelf);
@@ -36,6 +38,8 @@ public class LaunchTests
         Assert.Equal("demo", SceneManager.GetActiveScene().name);
         Assert.Equal(DC.Hard, ResMgr.difficulty);
         Assert.Empty(ResMgr.gevent);
+        Assert.Equal(0, Team.Get.sp);
+        Assert.Equal(0, Team.Get.m_KillCount);
         Assert.False(ResMgr.soundMgr.bgm.isPlaying);
     }
 
