@@ -453,6 +453,9 @@ public abstract class Actor : MonoBehaviour {
             float zs = Mathf.Abs (m_AccSpeed.z) - 9.8f * Time.deltaTime;
             m_AccSpeed.z = Mathf.Max (zs, 0) * (m_AccSpeed.z > 0 ? 1 : -1);
 
+            float ys = Mathf.Abs (m_AccSpeed.y) - 9.8f * Time.deltaTime;
+            m_AccSpeed.y = Mathf.Max (ys, 0) * (m_AccSpeed.y > 0 ? 1 : -1);
+
             cc.Move (m_AccSpeed * Time.deltaTime);
 
 

@@ -17,9 +17,10 @@ public class SkillMissile : MonoBehaviour
 
     void Start ()
     {
-        // Start calls Init with the Inspector target, so a later Init call also schedules another
-        // Destroy.
-        Init(m_Target, null);
+        // Start calls Init with the Inspector target only when no Init has run before it, so a
+        // target given on the frame the missile is made stays.
+        if (!_myTr)
+            Init(m_Target, null);
     }
 
     public 

@@ -226,6 +226,19 @@ public class AITests
     }
 
     [Fact]
+    public void AMissileGivenItsTargetBeforeItsFirstFrameTurnsToIt()
+    {
+        Kit.Boot();
+        GameObject target = new GameObject("Target");
+        target.transform.position = new Vector3(10, 0, 0);
+        SkillMissile missile = new GameObject("Missile").AddComponent<SkillMissile>();
+        missile.m_FlySpeed = Vector3.forward * 5;
+        missile.Init(target.transform, null);
+        Program.Wait(0.5f);
+        Assert.True(missile.transform.position.x > 1);
+    }
+
+    [Fact]
     public void TeammatesNotUnderControlFollowTheHero()
     {
         Player hero = Kit.Play(1, 2);

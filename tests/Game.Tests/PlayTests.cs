@@ -181,6 +181,10 @@ public class PlayTests
         // The charged strike: 13.37 × 2.5 × 1.5 = 50.
         Assert.Equal(50, wolf.curHP);
         Assert.InRange(wolf.transform.position.z, 4.5f, 5.5f);
+        // A trap's knock upward dies away as the sideways one does.
+        hero.OnTrapDamage(new TrapDamageParam(AState.Hit, Vector3.up * 5, 0, FFType.Null));
+        Program.Wait(1);
+        Assert.InRange(hero.transform.position.y, 1, 1.5f);
     }
 
     [Fact]
