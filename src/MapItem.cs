@@ -64,7 +64,7 @@ public class MapItem : MonoBehaviour {
         yield return new WaitForSeconds(0.5f);
         _isGrounded = true;
         _r.useGravity = false;
-        if(ResMgr.gevent.Contains(UIEvent.数据_极北碑解锁)){
+        if(_jbpdetect == null && ResMgr.gevent.Contains(UIEvent.数据_极北碑解锁)){
             _jbpdetect = StartCoroutine(JBPDetect());
         }
     }

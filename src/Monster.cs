@@ -211,7 +211,7 @@ public class Monster : Actor {
                 p.skill.m_HurtSE.Bind (this, 1.2f);
                 
                 if (p.killerActor is Player) {
-                    BaseFun.SetLocalGameObject (m_AIFSM, "v_target", ResMgr.curCtrlPlayer.gameObject);
+                    BaseFun.SetLocalGameObject (m_AIFSM, "v_target", p.killerActor.gameObject);
                     Player pc = p.killerActor as Player;
                     pc.m_Equip.AddDevelop (Mathf.Sqrt (damage));
                     if (p.killerActor == ResMgr.curCtrlPlayer) {

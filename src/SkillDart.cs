@@ -56,7 +56,7 @@ public class SkillDart : MonoBehaviour
         if (_dart)
         {
             // Only the locked target counts as a hit; other colliders are passed through.
-            if (_target.gameObject == other.gameObject)
+            if (_target && _target.gameObject == other.gameObject)
             {
                 _dart.SendEvent ("Item_DartHitSomeOne");
                 Destroy (gameObject);
