@@ -113,8 +113,7 @@ public class Bag
     }
 
     /// <summary>
-    /// Same split as Add: only existing entries are clamped; QueryItem runs even when it is not
-    /// needed.
+    /// Same clamp as Add, for a new entry as well as an existing one.
     /// </summary>
     public void SetItemCount(int id, int num)
     {
@@ -122,7 +121,7 @@ public class Bag
         if (_items.ContainsKey(id))
             _items[id] = Mathf.Clamp(num, 0, idata.m_MaxPlex);
         else
-            _items.Add(id, num);
+            _items.Add(id, Mathf.Clamp(num, 0, idata.m_MaxPlex));
     }
 
     /// <summary>

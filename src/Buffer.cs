@@ -149,7 +149,11 @@ public class Buffer
     public void RestoreMat()
     {
         for (int i = 0; i < _rs.Length; ++i)
+        {
+            // The copy made by ReplaceMat is destroyed, or each petrify would leave one behind.
+            Object.Destroy(_rs[i].material);
             _rs[i].material = _defaultMats[i];
+        }
 
     }
 

@@ -89,6 +89,7 @@ public class Cultivation
     public void SetData(List<DevelopAttr> data)
     {
         cultList.Clear();
+        _curCult.Clear();
         data.ForEach(delegate(DevelopAttr n) { cultList.Add(n.ID, n.Exp); });
         // Index 0 is restored as the current book; its entry is already in cultList, so SetBook
         // reloads its exp.

@@ -443,7 +443,7 @@ public class Equip
             }
             else
             {
-                _equipDevAttrs.Add(item.ID, v);
+                _equipDevAttrs.Add(item.ID, Mathf.Min(v, item.m_DevelopMax));
             }
             item.RefrashAttr(_owner, true);
             // The skill is granted on the call where mastery first reaches the maximum. Later

@@ -30,9 +30,8 @@ public class EquipBuffer
         {
             if (item.Value.type == t)
             {
-                // The check is on the owner's own states, not the target's; the buff is not
-                // applied while the owner already has that state.
-                if (!_owner.m_Buffer.ContainSState(item.Value.buff.m_State))
+                // The buff is not applied while the target already has that state.
+                if (!target.m_Buffer.ContainSState(item.Value.buff.m_State))
                 {
                     if (BaseFun.CheckByLuck(_owner, target))
                     {

@@ -42,18 +42,21 @@ public class IBuffData : IData
             Transform tr = obj.transform; 
             tr.SetParent(a.myTr.GetBP(bp));
             // Each instance is named ID plus prefab name so DestroyEffect can find it again; two
-            // effects with the same prefab on the same bind point share a name and Find returns
-            // only the first.
+            // effects with the same prefab on the same bind point share a name.
             tr.name = ID.ToString() + eff.name;
             tr.localPosition = Vector3.zero;
         }
     }
     private void DestroyEffect(Actor a, BindPoint bp, GameObject eff)
     {
+        // A node with no prefab had nothing bound, as BindEffect skips it.
+        if (!eff) return;
         Transform tr = a.myTr.GetBP(bp);
-        // Relies on BindEffect having created this child; a null effPrefab or a missing child
-        // fails here, unlike BindEffect which skips null.
+        // Relies on BindEffect having created this child; a missing child fails here.
         Transform child = tr.Find(ID.ToString() + eff.name);
+        // Taken off the bind point at once, since Destroy waits for the end of the frame and the
+        // next node with the same prefab would find this child again.
+        child.SetParent(null);
         GameObject.Destroy(child.gameObject);
     }
 }

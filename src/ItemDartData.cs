@@ -44,9 +44,10 @@ public class ItemDartData : ItemData {
         {
             Actor actor = target.GetComponent<Actor>();
             // The behaviour object is created only once a target exists, so a miss leaves no stray
-            // FSM; base.OnUse returns null when no fsm prefab is set, and the next calls then
-            // fail.
+            // FSM; base.OnUse returns null when no fsm prefab is set, and then nothing is thrown
+            // or taken from the bag.
             PlayMakerFSM fsm = base.OnUse(p);
+            if (!fsm) return null;
             p.FaceTo(actor.myTr.position);
             fsm.SetLocalObject("v_target", actor);
             // One dart is consumed per throw, after the FSM has its target set.

@@ -124,11 +124,17 @@ public class ItemDrugData : ItemData {
                 Singleton<Team>.Get.xp = Mathf.Max(Singleton<Team>.Get.xp, valueParam);
                 break;
             case iSubType.灵药:
-                // Always applied to p alone, so bTeamUseful has no effect for 灵药 and 食物.
-                p.m_Buffer.AddState(lyBuf, valueParam);
+                // A team-wide buff goes to each fighting hero, as team-wide healing does.
+                if (bTeamUseful)
+                    Singleton<Team>.Get.QueryOrderedBattle().ForEach(n => n.m_Buffer.AddState(lyBuf, valueParam));
+                else
+                    p.m_Buffer.AddState(lyBuf, valueParam);
                 break;
             case iSubType.食物:
-                p.m_Buffer.AddState(foodBuf, valueParam);
+                if (bTeamUseful)
+                    Singleton<Team>.Get.QueryOrderedBattle().ForEach(n => n.m_Buffer.AddState(foodBuf, valueParam));
+                else
+                    p.m_Buffer.AddState(foodBuf, valueParam);
                 break;
             case iSubType.仙丹:
                 if (bTeamUseful)

@@ -13,7 +13,7 @@ public class SceneObject : MonoBehaviour
     protected
         virtual void Awake ()
     {
-        // The AI FSM is optional here, but the ai setter assumes it exists.
+        // The AI FSM is optional.
         _aifsm = GetComponent<PlayMakerFSM> ();
         if (_aifsm)
             _aifsm.enabled = m_AI;
@@ -46,7 +46,8 @@ public class SceneObject : MonoBehaviour
         set 
         {
             m_AI = value;
-            _aifsm.enabled = m_AI;
+            if (_aifsm)
+                _aifsm.enabled = m_AI;
         }
     }
 

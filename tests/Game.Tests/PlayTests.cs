@@ -452,6 +452,22 @@ public class PlayTests
         Assert.True(wolf.transform.position.z > 3.5f);
     }
 
+    // The sword's poison goes on with the last strike of the chain, even while the hero is poisoned.
+    [Fact]
+    public void APoisonedHerosSwordStillPoisonsWhatItStrikes()
+    {
+        Player hero = Kit.Play(1);
+        Team.Get.bag.Add(ResMgr.QueryItem(Sword), 1);
+        hero.m_Equip.PutOn((ItemEquipData)ResMgr.QueryItem(Sword));
+        hero.m_CurAttr.curLucky = 200;
+        hero.m_Buffer.LoadState(7, 20);
+        Monster wolf = Wolf(new Vector3(0, 0, 2));
+        SkillNode last = hero.m_Skill.pugong;
+        while (last.m_Next) last = last.m_Next;
+        last.HitOther(hero.gameObject, wolf.gameObject);
+        Assert.True(wolf.m_Buffer.ContainSState(SpeState.中毒));
+    }
+
     // At 10, 20, 40 and 80 hits in a row the hero gains by element (metal: 武术) 0.1, 0.2, 0.5 and 1.0 of 1..2.
     [Fact]
     public void ComboThresholdsRaiseTheAttributeOfTheHerosElement()
