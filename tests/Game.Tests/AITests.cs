@@ -49,6 +49,55 @@ public class AITests
     }
 
     [Fact]
+    public void MoveToLeftBeforeTheEndSendsNoLateFinishEvent()
+    {
+        Kit.Boot();
+        GameObject path = Kit.Place("Paths/CamPath", Vector3.zero);
+        PlayMakerFSM level = Fsm("Level",
+            S("Walk", "STOP>Talk", new RPG_MoveTo { gameObject = On(new GameObject("Actor")), alongPathObject = Go(path), duration = 1, finishEvent = "ARRIVED" }),
+            S("Talk", "ARRIVED>Wrong"), S("Wrong", ""));
+        Program.Run(1);
+        level.SendEvent("STOP");
+        Program.Wait(1.5f);
+        Assert.Equal("Talk", level.ActiveStateName);
+    }
+
+    [Fact]
+    public void DoActionBlendsOutToItsNextActionAndLoopsAfterItsBlendIn()
+    {
+        Kit.Boot();
+        GameObject actor = new GameObject("Actor");
+        Animator ani = actor.AddComponent<Animator>();
+        ani.states.Add(new Animator.State { name = "idle", loop = true });
+        ani.states.Add(new Animator.State { name = "swing", length = 2 });
+        PlayMakerFSM level = Fsm("Level",
+            S("Swing", "DONE>Done", new RPG_DoAction { gameObject = On(actor), action = "swing", fadeOut = 0.5f, finishEvent = "DONE" }),
+            S("Done", "LOOP>Loop"),
+            S("Loop", "", new RPG_DoAction { gameObject = On(actor), action = "swing", fadeIn = 0.2f, isLoop = true }));
+        // The half-second blend ends with the clip and with the wait before its event.
+        Assert.True(Until(() => level.ActiveStateName == "Done", 3));
+        Assert.True(ani.GetCurrentAnimatorStateInfo(0).IsName("idle"));
+        level.SendEvent("LOOP");
+        Program.Wait(2.5f);
+        Assert.True(ani.GetCurrentAnimatorStateInfo(0).normalizedTime < 1);
+    }
+
+    [Fact]
+    public void APursuerInSkillAndAttackRangeTakesTheSkillAndStops()
+    {
+        Player hero = Kit.Play(1);
+        Monster wolf = Wolf(new Vector3(0, 0, 2));
+        Vector3 at = wolf.transform.position;
+        PlayMakerFSM level = Fsm("Level",
+            S("Pursue", "SKILL>Skill ATTACK>Attack", new RPG_Pursue { gameObject = On(wolf.gameObject), targetObject = Go(hero.gameObject), pursueSpeed = 5,
+                attackDis = 3, sk1Rate = 100, sk1Dis = 3, sk1GetEvent = "SKILL", getEvent = "ATTACK" }),
+            S("Skill", ""), S("Attack", ""));
+        Program.Run(1);
+        Assert.Equal("Skill", level.ActiveStateName);
+        Assert.Equal(at, wolf.transform.position);
+    }
+
+    [Fact]
     public void ObjectsAreCreatedAtAnOffsetOrABindPointAndCleared()
     {
         Kit.Boot();
@@ -62,7 +111,8 @@ public class AITests
             S("Ahead", "FINISHED>Spawn", new RPG_PosOffset { gameObject = Go(guard), storeVector = pos, offset = new FsmVector3 { Value = new Vector3(0, 0, 3) }, space = Space.Self }),
             S("Spawn", "FINISHED>Hold",
                 new RPG_CreateObj { gameObject = Go(spark), storeObject = new FsmGameObject { Name = "v_ahead" }, position = new FsmVector3 { Name = "v_pos" } },
-                new RPG_CreateObj { gameObject = Go(spark), storeObject = new FsmGameObject { Name = "v_top" }, parent = Go(guard), bindPoint = BindPoint.BP_Top, delayDestroy = 5 }),
+                new RPG_CreateObj { gameObject = Go(spark), storeObject = new FsmGameObject { Name = "v_top" }, parent = Go(guard), bindPoint = BindPoint.BP_Top, delayDestroy = 5 },
+                new RPG_CreateObj { gameObject = Go(spark), storeObject = new FsmGameObject { Name = "v_above" }, spawnPoint = Go(guard), position = new FsmVector3 { Value = Vector3.up } }),
             S("Hold", "CLEAR>Clear"),
             S("Clear", "FINISHED>Done", new RPG_ClearChild { gameObject = On(guard), childPath = "BP_Top" }),
             S("Done", ""));
@@ -73,6 +123,7 @@ public class AITests
         GameObject top = level.FsmVariables.GetFsmGameObject("v_top").Value;
         // Three ahead of the guard, who faces +x.
         Assert.True(Vector3.Distance(new Vector3(5, 0, 0), ahead.transform.position) < 0.001f);
+        Assert.Equal(new Vector3(2, 1, 0), level.FsmVariables.GetFsmGameObject("v_above").Value.transform.position);
         Assert.Equal("BP_Top", top.transform.parent.name);
         Assert.Same(guard.transform, top.transform.parent.parent);
         level.SendEvent("CLEAR");

@@ -344,6 +344,21 @@ public class ActionTests
     }
 
     [Fact]
+    public void ARecipeWithMoreMaterialsThanPlatesTakesTheFalseBranch()
+    {
+        Kit.Boot();
+        GameObject plates = new GameObject("PanZi"), plate = new GameObject("PanZi (0)");
+        plate.transform.SetParent(plates.transform);
+        new GameObject("BP_Top").transform.SetParent(plate.transform, false);
+        PlayMakerFSM pm = Fsm("YaoLu",
+            S("Stoke", "LAID>Laid SHORT>Short", new RPG_FormulaStoke { formula = new FsmObject { Value = ResMgr.QueryItem(HuiChunFang) },
+                zhiyaoPanel = Go(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Panels/ZhiYaoPanel"))), panziParent = Go(plates), interval = 0.1f, trueEvent = "LAID", falseEvent = "SHORT" }),
+            S("Laid", ""), S("Short", ""));
+        Program.Wait(0.5f);
+        Assert.Equal("Short", pm.ActiveStateName);
+    }
+
+    [Fact]
     public void ThePharmacyLaysThePlatesAndTheHeroFillsThePot()
     {
         Player hero = Kit.Play(1);

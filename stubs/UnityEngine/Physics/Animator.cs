@@ -1,7 +1,9 @@
 // Stand-in for UnityEngine's Animator (a state clock per the data's state list, no blending) and the
 // legacy Animation. Prefab data: "states": [{"name": "idle", "length": 1, "loop": true},
 // {"name": "hit", "length": 0.5, "next": "idle"}]; the first state is the default one, an unknown state
-// lasts 1 s and does not loop, "next" is taken when a non-looping state reaches its end.
+// lasts 1 s and does not loop, "next" is taken when a non-looping state reaches its end. A cross-fade
+// keeps the current state until its duration is over, as Unity's current state info does, then plays
+// the new one.
 using System;
 using System.Collections.Generic;
 
@@ -33,8 +35,9 @@ namespace UnityEngine
         public List<State> states = new List<State>();
         public float speed = 1f;
 
-        string _state;
+        string _state, _fadeTo;
         float _time;
+        double _fadeEnd;
         Dictionary<string, float> _params = new Dictionary<string, float>();
 
         State Find(string name) => states.Find(s => s.name == name);
@@ -45,9 +48,17 @@ namespace UnityEngine
             if (!float.IsNegativeInfinity(normalizedTime)) _time = normalizedTime;
             else if (stateName != Current) _time = 0;
             _state = stateName;
+            _fadeTo = null;
         }
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) =>
-            Play(stateName, layer, normalizedTimeOffset);
+        // The duration is a fraction of the current state's length.
+        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1) =>
+            CrossFadeInFixedTime(stateName, normalizedTransitionDuration * GetCurrentAnimatorStateInfo(0).length, layer);
+        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1)
+        {
+            if (fixedTransitionDuration <= 0) { Play(stateName, layer); return; }
+            _fadeTo = stateName;
+            _fadeEnd = Time.s_Time + fixedTransitionDuration;
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -57,6 +68,7 @@ namespace UnityEngine
 
         void Update()
         {
+            if (_fadeTo != null && Time.s_Time >= _fadeEnd - 1e-6) Play(_fadeTo);
             State s = Find(Current);
             _time += Time.deltaTime * speed / (s != null && s.length > 0 ? s.length : 1f);
             if (s != null && !s.loop && _time >= 1 && !string.IsNullOrEmpty(s.next)) { _state = s.next; _time = 0; }

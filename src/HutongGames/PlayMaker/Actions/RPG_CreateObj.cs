@@ -69,9 +69,8 @@ namespace HutongGames.PlayMaker.Actions
 					t.parent = bp;
 				}
 			}
-			// This runs after the spawn point placement. With the default true, it overwrites that
-			// world position with the local offset.
-			if (resetLocalPosition.Value)
+			// A spawn point's placement is kept; otherwise the position is the local offset.
+			if (resetLocalPosition.Value && null == spawnPoint.Value)
 			{
 				t.localPosition = position.IsNone ? Vector3.zero : position.Value;
 			}

@@ -45,7 +45,7 @@ namespace HutongGames.PlayMaker.Actions
                 // A positive fadeIn blends in. Otherwise the state starts at once from time 0.
                 if (fadeIn.Value > 0)
                 {
-                    _animator.CrossFade(action.Value, fadeIn.Value);
+                    _animator.CrossFadeInFixedTime(action.Value, fadeIn.Value);
                 }
                 else
                 {
@@ -78,7 +78,7 @@ namespace HutongGames.PlayMaker.Actions
         IEnumerator Loop()
         {
             //等动作开始播放
-            yield return new WaitForSeconds(0.05f);
+            yield return new WaitForSeconds(0.05f + fadeIn.Value);
 
             while (_animator)
             {
@@ -97,7 +97,7 @@ namespace HutongGames.PlayMaker.Actions
         IEnumerator Next()
         {
             //等动作开始播放
-            yield return new WaitForSeconds(0.05f);
+            yield return new WaitForSeconds(0.05f + fadeIn.Value);
             while (_animator)
             {
                 AnimatorStateInfo info = _animator.GetCurrentAnimatorStateInfo(0);
@@ -113,7 +113,7 @@ namespace HutongGames.PlayMaker.Actions
                     // happen.
                     if (finishAction.Value.Length > 0)
                     {
-                        _animator.CrossFade(finishAction.Value, 0.1f);
+                        _animator.CrossFadeInFixedTime(finishAction.Value, 0.1f);
                     }
                     yield return new WaitForSeconds(0.1f);
                     break;
@@ -124,7 +124,7 @@ namespace HutongGames.PlayMaker.Actions
                 {
                     if (finishAction.Value.Length > 0)
                     {
-                        _animator.CrossFade(finishAction.Value, fadeOut.Value);
+                        _animator.CrossFadeInFixedTime(finishAction.Value, fadeOut.Value);
                     }
                     yield return new WaitForSeconds(fadeOut.Value);
                     break;

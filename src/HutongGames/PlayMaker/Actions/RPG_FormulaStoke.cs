@@ -52,7 +52,7 @@ namespace HutongGames.PlayMaker.Actions
             
             for(int i = 0; i < ls.Count; i++)
             {
-                Transform pz = panziParent.Value.transform.GetChild(i);
+                Transform pz = i < panziParent.Value.transform.childCount ? panziParent.Value.transform.GetChild(i) : null;
                 if(pz)
                 {
                     // The wait comes before each plate appears, so the first material shows up
@@ -69,10 +69,11 @@ namespace HutongGames.PlayMaker.Actions
                 }
                 else
                 {
-                    // A missing plate stops the layout at that index and sends falseEvent; the
-                    // code after the loop still runs.
+                    // A missing plate stops the layout at that index, sends falseEvent and
+                    // finishes, without the trueEvent below.
                     Fsm.Event(falseEvent);
-                    break;
+                    Finish();
+                    yield break;
                 }
             }
 

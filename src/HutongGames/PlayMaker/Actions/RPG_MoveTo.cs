@@ -78,8 +78,8 @@ namespace HutongGames.PlayMaker.Actions
             _alongPathAni = alongPathObject.Value.GetComponent<CameraPathBezierAnimator>();
             _alongPathAni.animationTarget = go.transform;
             _alongPathAni.pathTime = duration.Value;
-            // The handler is added on every entry and removed only in OnFinish, so if the state is
-            // left before the path ends, the subscription stays on the shared path animator.
+            // The handler is added on every entry and removed in OnFinish or when the state is left,
+            // so the shared path animator never calls back into a state that is no longer active.
             _alongPathAni.AnimationFinished += OnFinish;
 
             // FOV is only driven when asked for and the moved object actually has a Camera.
@@ -96,11 +96,19 @@ namespace HutongGames.PlayMaker.Actions
                 _ani.Play(autoPlayRun.Value, -1);
             }
 
-            // With immediate finish the state moves on at once, yet OnFinish still runs later to
-            // stop the run animation and send finishEvent.
+            // With immediate finish the action is done at once; OnFinish still runs at the path's
+            // end if the state is still active then.
             if (isFinishImm.Value)
             {
                 this.Finish();
+            }
+        }
+
+        public override void OnExit()
+        {
+            if (_alongPathAni)
+            {
+                _alongPathAni.AnimationFinished -= OnFinish;
             }
         }
 

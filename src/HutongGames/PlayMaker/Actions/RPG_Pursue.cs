@@ -60,7 +60,7 @@ namespace HutongGames.PlayMaker.Actions
             GameObject go = Fsm.GetOwnerDefaultTarget(gameObject);
             myActor = go.GetComponent<Actor>();
 
-            if (null == targetObject || null == targetObject.Value) { DbgHelper.Pause(); }
+            if (null == targetObject || null == targetObject.Value) { DbgHelper.Pause(); Finish(); return; }
 
             targetTr = targetObject.Value.transform;
 
@@ -93,9 +93,9 @@ namespace HutongGames.PlayMaker.Actions
                 UnityEngine.Random.Range(0.0f, 100.0f) < sk1Rate.Value)
             {
                 Fsm.Event(sk1GetEvent);
-                // Finish doesn't return, so later checks and the movement below still run this
-                // frame and can send more events.
+                // Returns at once, so later checks and the movement below don't run this frame.
                 Finish(); 
+                return;
             }
             
             if (sk2GetEvent != null &&
@@ -104,6 +104,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 Fsm.Event(sk2GetEvent);
                 Finish(); 
+                return;
             }
 
             if (sk3GetEvent != null &&
@@ -112,6 +113,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 Fsm.Event(sk3GetEvent);
                 Finish(); 
+                return;
             }
 
             // Basic attack is checked last, so skills take precedence when both are in range.
@@ -119,6 +121,7 @@ namespace HutongGames.PlayMaker.Actions
             {
                 Fsm.Event(getEvent);
                 Finish();
+                return;
             }
             
                 //转向
