@@ -15,6 +15,12 @@ namespace HutongGames.PlayMaker.Actions
 		
 		public override void OnEnter()
 		{
+			// With no camera to cut to, the current one stays on.
+			if (cameraObj.Value == null)
+			{
+				Finish ();
+				return;
+			}
 			if (ResMgr.curCam != null)
 			{
 				// The look-at helper is removed from the old camera before that camera is turned
@@ -31,8 +37,6 @@ namespace HutongGames.PlayMaker.Actions
 			{
 				cameraObj.Value.SetActive(true);
 			}
-			// This reads cameraObj.Value even when the check above is skipped, so an empty value
-			// throws here.
 			ResMgr.curCam = cameraObj.Value.GetComponent<Camera>();
 			
 			if (setMain.Value)

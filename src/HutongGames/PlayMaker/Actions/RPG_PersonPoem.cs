@@ -33,12 +33,11 @@ namespace HutongGames.PlayMaker.Actions
         /// </summary>
         public override void OnEnter()
         {
-            // The fallbacks are written back into the FSM variables, so they stay for later
-            // entries.
-            delay.Value = delay.Value > 0 ? delay.Value : 0.6f;
-            rollOut.Value = rollOut.Value > 0 ? rollOut.Value : duration.Value;
+            // The fallbacks stay local, so a later entry falls back again from the current values.
+            float delayValue = delay.Value > 0 ? delay.Value : 0.6f;
+            float rollOutValue = rollOut.Value > 0 ? rollOut.Value : duration.Value;
 
-            ResMgr.PersonPoem(name.Value, poem.Value, delay.Value, rollOut.Value, duration.Value);
+            ResMgr.PersonPoem(name.Value, poem.Value, delayValue, rollOutValue, duration.Value);
             Finish();
 	    }
     }

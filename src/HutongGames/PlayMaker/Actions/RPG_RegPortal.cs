@@ -35,7 +35,7 @@ namespace HutongGames.PlayMaker.Actions
 
                 // The destination scene is the scene active when this runs.
                 string destSceneName = SceneManager.GetActiveScene().name;
-                // Expects SP_SceneName on the owner; its location is passed to the portal.
+                // SP_SceneName on the owner names the portal; without one, the current place's name.
                 SP_SceneName sp = go.GetComponent<SP_SceneName>();
 
                 // Positions are stored as full hierarchy paths so they can be found after a scene
@@ -43,7 +43,7 @@ namespace HutongGames.PlayMaker.Actions
                 string roleTr = BaseFun.GetFullPath(rolePos.Value);
                 string camTr = BaseFun.GetFullPath(camPos.Value);
 
-                Team.Get.portal.Active(eventID.Value, destSceneName, roleTr, camTr, sp.m_Location);
+                Team.Get.portal.Active(eventID.Value, destSceneName, roleTr, camTr, sp ? sp.m_Location : ResMgr.scnName);
             }
 
             Finish();
