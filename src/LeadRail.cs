@@ -119,8 +119,8 @@ public class LeadRail : MonoBehaviour
             Debug.LogError("导轨的第二个子节点必须为CamLine", this);
         }
 
-        var s4 = transform.GetChild(3);
-        if(s4.name.Equals("CamRotate"))
+        var s4 = transform.childCount > 3 ? transform.GetChild(3) : null;
+        if(s4 && s4.name.Equals("CamRotate"))
         {
             // CamRotate holds the start and end yaw markers; the camera yaw is blended between
             // them along the rail.

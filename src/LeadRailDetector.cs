@@ -209,8 +209,15 @@ public class LeadRailDetector : Singleton<LeadRailDetector>
         if (f < 0 || f > 1)
             return Vector3.zero;
 
-        // Euler angles are lerped component-wise, so a pair like 350 and 10 sweeps the long way.
-        return Vector3.Lerp(lr.rotateA.rotation.eulerAngles, lr.rotateB.rotation.eulerAngles, f);
+        // Euler angles are lerped component-wise; the end yaw is first brought within half a turn
+        // of the start, so a pair like 350 and 10 sweeps the short way through 0.
+        var a = lr.rotateA.rotation.eulerAngles;
+        var b = lr.rotateB.rotation.eulerAngles;
+        if (b.y - a.y > 180f)
+            b.y -= 360f;
+        if (b.y - a.y < -180f)
+            b.y += 360f;
+        return Vector3.Lerp(a, b, f);
     }
     #endregion
 }

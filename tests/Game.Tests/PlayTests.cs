@@ -81,6 +81,33 @@ public class PlayTests
     }
 
     [Fact]
+    public void ARailWithoutTheOptionalCamRotateSetsUpWithoutError()
+    {
+        Kit.Play(1);
+        GameObject rail = Kit.Place("Paths/LeadRail", new Vector3(0, 0, 100));
+        UnityEngine.Object.DestroyImmediate(rail.transform.Find("CamRotate").gameObject);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter was = System.Console.Out;
+        System.Console.SetOut(log);
+        UnityEngine.Object.Instantiate(rail);
+        System.Console.SetOut(was);
+        Assert.DoesNotContain("[Error]", log.ToString());
+    }
+
+    [Fact]
+    public void ACornerRailTurnsTheCameraTheShortWayAcrossNorth()
+    {
+        Kit.Play(1);
+        GameObject rail = Kit.Place("Paths/LeadRail", new Vector3(0, 0, -1));
+        rail.GetComponent<LeadRail>().m_Type = LeadRail.Type.摄像机转角;
+        rail.transform.Find("CamRotate/A").rotation = Quaternion.Euler(0, 350, 0);
+        rail.transform.Find("CamRotate/B").rotation = Quaternion.Euler(0, 10, 0);
+        Program.Run(2);
+        // A tenth of the way along the rail, the yaw is a tenth of the 20 degrees from 350 to 10.
+        Assert.Equal(352, ResMgr.curCam.transform.rotation.eulerAngles.y, 0);
+    }
+
+    [Fact]
     public void TheCameraFadesWhatHidesTheHeroAndStaysInFrontOfTerrain()
     {
         Player hero = Kit.Play(1);
