@@ -209,6 +209,11 @@ public class CamBinder : Singleton<CamBinder>
     IEnumerator RotAround(float a, float dur)
     {
         var delta = a - _tr.localRotation.eulerAngles.y;
+        // Turns the short way: a yaw across 0/360 is reached through it, not by nearly a full turn.
+        if (delta > 180f)
+            delta -= 360f;
+        if (delta < -180f)
+            delta += 360f;
         var surp = Mathf.Abs(delta);
         while(true)
         {
@@ -445,6 +450,9 @@ public class HitFade : MonoBehaviour
         var renderers = this.GetComponentsInChildren<Renderer>();
         foreach (var i in renderers)
         {
+            // The alpha copy made by OnHit is destroyed, or one would pile up for each hit.
+            if (i.sharedMaterial != _alphaDict[i])
+                Destroy(i.sharedMaterial);
             i.material = _alphaDict[i];
         }
     }
