@@ -36,7 +36,9 @@ public class UIF_Skip : MonoBehaviour
 
     void OnEscKey()
     {
-        ResMgr.escStack.Pop();
+        // Only this panel's own entry is popped, so a second press leaves other screens' entries.
+        if (ResMgr.escStack.Count > 0 && ResMgr.escStack.Peek() == gameObject)
+            ResMgr.escStack.Pop();
         if (_fsm)
         {
             _fsm.SendEvent("PLAYER_SKIP");

@@ -216,6 +216,9 @@ public class OverlayTests
         Program.Key("Escape");
         Assert.Equal("Done", level.ActiveStateName);
         Assert.Equal(new[] { menu }, ResMgr.escStack);
+        // A second press on the still open panel leaves the menu's entry too.
+        Program.Click("SkipPanel/SkipBtn");
+        Assert.Equal(new[] { menu }, ResMgr.escStack);
         UnityEngine.Object.Destroy(store.Value);
 
         PlayMakerFSM again = Level("PLAYER_SKIP", new RPG_CreatePanel { prefab = Go(Prefab("SkipPanel")) }, new Wait { time = 60 });
