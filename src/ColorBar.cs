@@ -50,12 +50,13 @@ public class ColorBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Upper edge of band idx is the next band's lowBound, or 1 for the last band.
+    /// Bands run in descending order, so the upper edge of band idx is the previous band's lowBound,
+    /// or 1 for the first band.
     /// </summary>
     public float GetBound(int idx)
     {
-        if (idx + 1 < m_Items.Length)
-            return m_Items[idx + 1].lowBound;
+        if (idx > 0)
+            return m_Items[idx - 1].lowBound;
         return 1f;
     }
 
@@ -92,6 +93,14 @@ public class ColorBar : MonoBehaviour
                 break;
             }
             _level++;
+        }
+
+        // Below every band nothing matched: a band's blinking stops with it.
+        if (_level == m_Items.Length && _blinking)
+        {
+            StopAllCoroutines();
+            _image.enabled = true;
+            _blinking = false;
         }
     }
 

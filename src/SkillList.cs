@@ -32,6 +32,7 @@ public class SkillList : UIBehaviour, IPage
         m_RefrashCountBak = m_RefrashCount;
         RectTransform tr = _sr.content;
         BaseFun.DestroyAllChild(tr);
+        m_Nodes.Clear();
         // With no bound player the list stays empty, and the old rows are still destroyed.
         List<SkillNode> items = _bindPlayer ? _bindPlayer.m_Skill.QuerySkills(filter) : null;
         if (items != null && items.Count > 0)
@@ -50,7 +51,6 @@ public class SkillList : UIBehaviour, IPage
             // The content height is sized to the grid before rows are added, so the scroll range
             // fits the item count.
             BaseFun.SetHgtByGridGroup(tr.GetComponent<RectTransform>(), tr.GetComponent<GridLayoutGroup>(), items.Count);
-            m_Nodes.Clear();
             for (int i = 0; i < items.Count; i++)
             {
                 ISkill data = items[i];

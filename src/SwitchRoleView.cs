@@ -91,9 +91,9 @@ public class SwitchRoleView : UIBehaviour, IPage
                     // order is selected.
                     if ((int)s == ps[i].data.ID)
                     {
-                        // The match index is passed as an offset added to the current counter, not
-                        // as an absolute slot.
-                        Refrash(i);
+                        // The offset takes the counter from where it is to the match index, so the
+                        // match is shown first however the line-up was rotated.
+                        Refrash(i - _counter);
                         return;
                     }
                 }

@@ -112,8 +112,8 @@ public class TradeBagView : UIBehaviour, IPage
 
 					default:
 						// Caps the count at what the money buys; money 250 at price 100 gives 2. A
-						// price of zero would divide by zero here.
-						num = Mathf.Min(Singleton<Team>.Get.bag.money / _price, num);
+						// price of zero caps nothing.
+						num = _price > 0 ? Mathf.Min(Singleton<Team>.Get.bag.money / _price, num) : num;
 						break;
 				}
 				ResMgr.MenuBox(new string[] { "购买x" + num.ToString(), "取消" },

@@ -36,7 +36,7 @@ public class UIF_JoyStick : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
         _fade = gameObject.AddComponent<UIF_Fade>();
 
-        m_bShow = true;
+        m_bShow = false;
 
         // Everything starts hidden until Show is called.
         _switchRoleBt.gameObject.SetActive(false);

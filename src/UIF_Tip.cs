@@ -35,9 +35,9 @@ public class UIF_Tip : MonoBehaviour
         _tef.clsNullChar = clsNullChar;
         _tef.Show(content, 0, rollOut);
         // Any earlier hide timer is stopped, so the newest call decides when the tip disappears.
+        StopAllCoroutines();
         if (duration > 0)
         {
-            StopAllCoroutines();
             StartCoroutine(WaitHide(duration));
         }
     }
@@ -49,9 +49,9 @@ public class UIF_Tip : MonoBehaviour
         _fade.FadeIn(Const.WhiteHya, _fadeDur, null);
         _text.alignment = alignType;
         _text.text = content;
+        StopAllCoroutines();
         if (duration > 0)
         {
-            StopAllCoroutines();
             StartCoroutine(WaitHide(duration));
         }
     }

@@ -12,10 +12,8 @@ public class VerticalText : BaseMeshEffect
         List<UIVertex> vertts = new List<UIVertex>();
         vh.GetUIVertexStream(vertts);
 
-        Text text = GetComponent<Text>();
-        TextGenerator gen = text.cachedTextGenerator;
-
-        for (int i = 0; i < gen.characterCountVisible; i++)
+        // One quad (6 vertices) per drawn glyph; spaces and rich-text tags draw none.
+        for (int i = 0; i < vertts.Count / 6; i++)
         {
             UIVertex uiLD = vertts[i * 6];
             UIVertex uiRD = vertts[i * 6 + 2];
