@@ -78,8 +78,9 @@ namespace HutongGames.PlayMaker.Actions
             _alongPathAni = alongPathObject.Value.GetComponent<CameraPathBezierAnimator>();
             _alongPathAni.animationTarget = go.transform;
             _alongPathAni.pathTime = duration.Value;
-            // The handler is added on every entry and removed in OnFinish or when the state is left,
-            // so the shared path animator never calls back into a state that is no longer active.
+            // The handler is added on every entry and removed in OnFinish, or in OnExit when the state
+            // is left before the path ends, so the shared path animator doesn't call back into a later
+            // state; only an immediate finish (below) keeps it for the path's end.
             _alongPathAni.AnimationFinished += OnFinish;
 
             // FOV is only driven when asked for and the moved object actually has a Camera.
@@ -96,8 +97,8 @@ namespace HutongGames.PlayMaker.Actions
                 _ani.Play(autoPlayRun.Value, -1);
             }
 
-            // With immediate finish the action is done at once; OnFinish still runs at the path's
-            // end if the state is still active then.
+            // With immediate finish the state moves on at once, yet OnFinish still runs later to
+            // stop the run animation and send finishEvent.
             if (isFinishImm.Value)
             {
                 this.Finish();
@@ -106,7 +107,7 @@ namespace HutongGames.PlayMaker.Actions
 
         public override void OnExit()
         {
-            if (_alongPathAni)
+            if (_alongPathAni && !isFinishImm.Value)
             {
                 _alongPathAni.AnimationFinished -= OnFinish;
             }
