@@ -50,9 +50,6 @@ namespace UnityEngine
             _state = stateName;
             _fadeTo = null;
         }
-        // The duration is a fraction of the current state's length.
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1) =>
-            CrossFadeInFixedTime(stateName, normalizedTransitionDuration * GetCurrentAnimatorStateInfo(0).length, layer);
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1)
         {
             if (fixedTransitionDuration <= 0) { Play(stateName, layer); return; }
