@@ -208,12 +208,8 @@ public class CamBinder : Singleton<CamBinder>
     /// </summary>
     IEnumerator RotAround(float a, float dur)
     {
-        var delta = a - _tr.localRotation.eulerAngles.y;
         // Turns the short way: a yaw across 0/360 is reached through it, not by nearly a full turn.
-        if (delta > 180f)
-            delta -= 360f;
-        if (delta < -180f)
-            delta += 360f;
+        var delta = Mathf.DeltaAngle(_tr.localRotation.eulerAngles.y, a);
         var surp = Mathf.Abs(delta);
         while(true)
         {

@@ -213,10 +213,7 @@ public class LeadRailDetector : Singleton<LeadRailDetector>
         // of the start, so a pair like 350 and 10 sweeps the short way through 0.
         var a = lr.rotateA.rotation.eulerAngles;
         var b = lr.rotateB.rotation.eulerAngles;
-        if (b.y - a.y > 180f)
-            b.y -= 360f;
-        if (b.y - a.y < -180f)
-            b.y += 360f;
+        b.y = a.y + Mathf.DeltaAngle(a.y, b.y);
         return Vector3.Lerp(a, b, f);
     }
     #endregion

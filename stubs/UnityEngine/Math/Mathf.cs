@@ -27,6 +27,12 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => v < 0f ? 0f : v > 1f ? 1f : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        // The shortest turn from current to target, in degrees within -180..180.
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360f;
+            return d > 180f ? d - 360f : d < -180f ? d + 360f : d;
+        }
 
         // A critically damped spring pulling the value to target, stepped exactly over Time.deltaTime: the
         // offset x from target and its rate v follow x'' = -2wx' - w*w*x with w = 2 / smoothTime, so
